@@ -1,0 +1,11 @@
+using AssetManagement.Core.Constants;
+
+namespace AssetManagement.Core.Models.Quotes
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class QuoteModel
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using AssetManagement.Core.Models.APIResponses;
+
+namespace AssetManagement.Core.Models.ServiceResponses
+{
+    /// <summary>
+    /// EntityList is not initialised, so it stays null unless it is set.
+    /// </summary>
+    public class GetEntityListResponse<T> 
+    {
+        public List<T> EntityList { get; set; }
+        public bool IsAuthorised { get; set; }
+
+        public APIGetEntityListResponse<T> ToAPIResponse()
+        {
+            var response = new APIGetEntityListResponse<T>(IsAuthorised, EntityList);
+            return response;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using AssetManagement.Core.Models.APIResponses;
+using AssetManagement.Core.Models.Validation;
+using System.Text.Json.Serialization;
+
+namespace AssetManagement.Core.Models.ServiceResponses
+{
+    /// <summary>
+    /// Base for create and update results.
+    /// </summary>
+    public abstract class UpsertEntityResponse<T, E> : EntityResponse<T>
+        where T : ModelBase
+        where E : Enum
+    {
+        public ServiceValidationResultModel<E> ValidationResult { get; set; }
+
+        /// <summary>
+        /// A validation result always exists, so ToAPIResponse on the subclasses can read it
+        /// without a null check.
+        /// </summary>
+        public UpsertEntityResponse()
+        {
+            ValidationResult = new ServiceValidationResultModel<E>();
+        }
+    }
+
+    public class CreateEntityResponse<T, E> : UpsertEntityResponse<T, E>
+        where T : ModelBase
+        where E : Enum
+    {
+        public APICreateEntityResponse<T> ToAPIResponse()
+        {
+            var response = new APICreateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
+            return response;
+        }
+    }
+
+    /// <summary>
+    /// Either returns an existing entity or creates one. IsCreated tells the two cases apart.
+    /// </summary>
+    public class ReturnOrCreateEntityResponse<T, E> : UpsertEntityResponse<T, E>
+        where T : ModelBase
+        where E : Enum
+    {
+        public bool IsCreated { get; set; }
+
+        public APIReturnOrCreateEntityResponse<T> ToAPIResponse()
+        {
+            var response = new APIReturnOrCreateEntityResponse<T>(IsCreated, Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
+            return response;
+        }
+    }
+
+    public class UpdateEntityResponse<T, E> : UpsertEntityResponse<T, E>
+        where T : ModelBase
+        where E : Enum
+    {
+        public APIUpdateEntityResponse<T> ToAPIResponse()
+        {
+            var response = new APIUpdateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
+            return response;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AssetManagement.Core.Models.Transactions
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class MigrateToNewAdvisorTransactionRequestModel
+    {
+    }
+}

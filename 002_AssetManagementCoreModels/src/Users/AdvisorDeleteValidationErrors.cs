@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace AssetManagement.Core.Models.Users
+{
+    /// <summary>
+    /// KeyAlreadyCreated is 0, so an unset error reads as KeyAlreadyCreated.
+    /// </summary>
+    public enum AdvisorDeleteValidationErrors
+    {
+        [Description("Key already created")]
+        KeyAlreadyCreated = 0,
+        [Description("Adviser has registered clients")]
+        ClientsAlreadyRegistered = 1
+    }
+}

@@ -1,0 +1,11 @@
+namespace AssetManagement.Core.Models.Users
+{
+    /// <summary>
+    /// Starts at 1, so 0 is not a defined error.
+    /// </summary>
+    public enum UserAdvisorAddClientValidationErrors
+    {
+        AlreadyRegisteredToAnAdvisor = 1,
+        ClientAlreadyAddedToAdvisor = 2
+    }
+}

@@ -1,0 +1,106 @@
+using AssetManagement.Core.Models.APIResponses;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace AssetManagement.Core.Models.Validation
+{
+    /// <summary>
+    /// Collects enum failure reasons and free-text failure reasons together; the result is valid
+    /// only when both collections are empty.
+    /// </summary>
+    public class ServiceValidationResultModel<T> where T : System.Enum
+    {
+        private readonly List<T> _failedReasons;
+        private readonly List<string> _nonEnumFailedReasons;
+
+        public ServiceValidationResultModel()
+        {
+            _failedReasons = new List<T>();
+            _nonEnumFailedReasons = new List<string>();
+        }
+
+        /// <summary>
+        /// A null list is treated as no failures. The list is copied, so later changes to it have
+        /// no effect here.
+        /// </summary>
+        public ServiceValidationResultModel(List<T> failedReasons)
+        {
+            _failedReasons = new List<T>();
+            _nonEnumFailedReasons = new List<string>();
+            if (failedReasons != null)
+            {
+                _failedReasons.AddRange(failedReasons);
+            }
+        }
+
+        public void AddValidationFailedReason(T failedReason)
+        {
+            _failedReasons.Add(failedReason);
+        }
+
+        public void AddNonEnumValidationFailedReason(string failedReason)
+        {
+            _nonEnumFailedReasons.Add(failedReason);
+        }
+
+        public void AddNonEnumValidationFailedReasons(List<string> failedReasons)
+        {
+            // Throws when failedReasons is null, unlike the constructor, which accepts null.
+            foreach (var failedReason in failedReasons)
+            {
+                this.AddNonEnumValidationFailedReason(failedReason);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Builds a new list on every read: enum reasons come first, shown by their Description
+        /// attribute, and free-text reasons follow.
+        /// </summary>
+        public List<string> FailedReasons
+        {
+            get
+            {
+                List<string> reasons = new List<string>();
+
+                _failedReasons.ForEach(x => reasons.Add(GetEnumDescription(x)));
+                _nonEnumFailedReasons.ForEach(x => reasons.Add(x.ToString()));
+
+                return reasons;
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the full reasons list every time it is read.
+        /// </summary>
+        public bool IsValid
+        {
+            get
+            {
+                return !FailedReasons.Any();
+            }
+        }
+
+        public APIServiceValidationResultResponse ToAPIResponse()
+        {
+            APIServiceValidationResultResponse response = new APIServiceValidationResultResponse(IsValid, FailedReasons);
+            return response;
+        }
+
+        /// <summary>
+        /// Falls back to the enum member's name when it has no Description attribute. For a value
+        /// with no matching named field, such as a combined flag, GetField returns null and this
+        /// throws.
+        /// </summary>
+        private string GetEnumDescription(Enum enumValue)
+        {
+            FieldInfo fieldInfo = enumValue.GetType().GetField(enumValue.ToString());
+            System.ComponentModel.DescriptionAttribute[] attributes = (System.ComponentModel.DescriptionAttribute[])fieldInfo.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+
+            return attributes.Length > 0 ? attributes[0].Description : enumValue.ToString();
+        }
+    }
+}
