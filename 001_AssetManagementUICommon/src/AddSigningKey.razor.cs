@@ -125,7 +125,7 @@ namespace AssetManagement.UI.Common
             
             switch (NewKey.SigningKeySource)
             {
-                case SigningKeySourceType.trezor:
+                case SigningKeySourceType.Trezor:
                     TrezorPublicKeyRequest trezorKeyRequest = new TrezorPublicKeyRequest();
                     trezorKeyRequest.KeyPath = derivationPathFormatter.FormatKeyExtractionDerivationPath(NewKey);
                     trezorKeyRequest.UserEmailForManifest = userEmail;
@@ -159,11 +159,11 @@ namespace AssetManagement.UI.Common
                     }
                     break;
 
-                case SigningKeySourceType.ledger:
+                case SigningKeySourceType.Ledger:
                     LedgerGetPublicKeyRequest ledgerKeyRequest = new LedgerGetPublicKeyRequest();
-                    // Only BitcoinNetwork.Bitcoin maps to the Ledger mainnet coin; every other
+                    // Only BitcoinNetwork.MainNet maps to the Ledger mainnet coin; every other
                     // network is sent as Testnet.
-                    ledgerKeyRequest.SetCoinNetwork(CurrentNetwork == BitcoinNetwork.Bitcoin ? LedgerCoinNetwork.Bitcoin : LedgerCoinNetwork.Testnet);
+                    ledgerKeyRequest.SetCoinNetwork(CurrentNetwork == BitcoinNetwork.MainNet ? LedgerCoinNetwork.Mainnet : LedgerCoinNetwork.Testnet);
                     ledgerKeyRequest.KeyPath = derivationPathFormatter.FormatKeyExtractionDerivationPath(NewKey);
 
                     try
@@ -213,16 +213,16 @@ namespace AssetManagement.UI.Common
                 
                 ExtendedPublicKeyVersionType xpubVersion;
 
-                // FirstDerivation 0 selects the XPUB_YPUB_MAINNET conversion and any other value
-                // selects YPUB_MAINNET_49; the raw key from the device is kept unchanged in
+                // FirstDerivation 0 selects the Ypub conversion and any other value
+                // selects Upub; the raw key from the device is kept unchanged in
                 // ExtendedPublicKey alongside the converted form.
                 if (NewKey.FirstDerivation == 0)
                 {
-                    xpubVersion = ExtendedPublicKeyVersionType.XPUB_YPUB_MAINNET;
+                    xpubVersion = ExtendedPublicKeyVersionType.Ypub;
                 }
                 else
                 {
-                    xpubVersion = ExtendedPublicKeyVersionType.YPUB_MAINNET_49;
+                    xpubVersion = ExtendedPublicKeyVersionType.Upub;
                 }
 
                 NewKey.ExtendedPublicKeySegwit = ConvertExtendedPublicKey.ConvertToVersion(NewKey.ExtendedPublicKey, xpubVersion);
@@ -271,11 +271,11 @@ namespace AssetManagement.UI.Common
 
                     if (NewKey.FirstDerivation == 0)
                     {
-                        xpubVersion = ExtendedPublicKeyVersionType.XPUB_YPUB_MAINNET;
+                        xpubVersion = ExtendedPublicKeyVersionType.Ypub;
                     }
                     else
                     {
-                        xpubVersion = ExtendedPublicKeyVersionType.YPUB_MAINNET_49;
+                        xpubVersion = ExtendedPublicKeyVersionType.Upub;
                     }
 
                     NewKey.ExtendedPublicKeySegwit = ConvertExtendedPublicKey.ConvertToVersion(NewKey.ExtendedPublicKey, xpubVersion);

@@ -84,7 +84,7 @@ namespace AssetManagement.UI.Common
             var derivationPathFormatter = JsonFactory.ReturnDerivationPathFormatterForKeySource(NewKey.SigningKeySource);
             switch (NewKey.SigningKeySource)
             {
-                case SigningKeySourceType.HardwareWalletTrezor:
+                case SigningKeySourceType.Trezor:
 
                     TrezorPublicKeyRequest keyRequest = new TrezorPublicKeyRequest();
                     keyRequest.SetCoinNetwork(TrezorCoinNetwork.Btc);
@@ -96,10 +96,10 @@ namespace AssetManagement.UI.Common
 
                     break;
 
-                case SigningKeySourceType.HardwareWalletLedger:
+                case SigningKeySourceType.Ledger:
 
                     LedgerGetPublicKeyRequest ledgerKeyRequest = new LedgerGetPublicKeyRequest();
-                    ledgerKeyRequest.SetCoinNetwork(LedgerCoinNetwork.Btc);
+                    ledgerKeyRequest.SetCoinNetwork(LedgerCoinNetwork.Mainnet);
                     ledgerKeyRequest.KeyPath = derivationPathFormatter.FormatKeyExtractionDerivationPath(NewKey);
 
                     try

@@ -220,11 +220,11 @@ public partial class GoogleTwoFactorAuthorisation
 
                         if (Key.FirstDerivation == 0)
                         {
-                            ledgerSignMessageRequest.SetCoinNetwork(LedgerCoinNetwork.Bitcoin);
+                            ledgerSignMessageRequest.SetCoinNetwork(LedgerCoinNetwork.Mainnet);
                         }
                         else
                         {
-                            ledgerSignMessageRequest.SetCoinNetwork(LedgerCoinNetwork.Test);
+                            ledgerSignMessageRequest.SetCoinNetwork(LedgerCoinNetwork.Testnet);
                         }
 
                         ledgerSignMessageRequest.KeyPath = derivationPathFormatter.FormatMessageSigningKeyExtractionDerivationPath(resetTwoFactorResponse.Bip, resetTwoFactorResponse.FirstDerivation,

@@ -606,7 +606,7 @@ namespace AssetManagement.UI.Common
                         {
                             var signMessageRequest = new LedgerSignMessageRequest();
                             // As with Trezor, every non-MainNet network uses the testnet coin.
-                            signMessageRequest.SetCoinNetwork(network == BitcoinNetwork.MainNet ? LedgerCoinNetwork.BTC : LedgerCoinNetwork.BTC_TESTNET);
+                            signMessageRequest.SetCoinNetwork(network == BitcoinNetwork.MainNet ? LedgerCoinNetwork.Mainnet : LedgerCoinNetwork.Testnet);
                             // The Ledger path comes from the source-specific formatter, while the
                             // Trezor path is built by TrezorUtilities from the same four values.
                             signMessageRequest.KeyPath = derivationPathFormatter.FormatMessageSigningKeyExtractionDerivationPath(resetTwoFactorResponse.Bip, resetTwoFactorResponse.FirstDerivation, resetTwoFactorResponse.SecondDerivation, resetTwoFactorResponse.ThirdDerivation);
@@ -867,10 +867,10 @@ namespace AssetManagement.UI.Common
                         {
                             switch (UserPortal)
                             {
-                                case UserType.User:
+                                case UserType.Administrator:
                                     ShowWrongPortalAdmin = true;
                                     break;
-                                case UserType.Adviser:
+                                case UserType.Advisor:
                                     ShowWrongPortalAdviser = true;
                                     break;
                                 case UserType.Client:

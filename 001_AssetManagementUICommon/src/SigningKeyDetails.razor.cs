@@ -84,11 +84,11 @@ namespace AssetManagement.UI.Common
             // selects testnet.
             if (Key.FirstDerivation == 0)
             {
-                xpubVersion = AssetManagement.Core.Models.SigningKeys.ExtendedPublicKeyVersionType.Livenet_P2WPKH;
+                xpubVersion = AssetManagement.Core.Models.SigningKeys.ExtendedPublicKeyVersionType.zpub;
             }
             else
             {
-                xpubVersion = AssetManagement.Core.Models.SigningKeys.ExtendedPublicKeyVersionType.Testnet_P2WPKH;
+                xpubVersion = AssetManagement.Core.Models.SigningKeys.ExtendedPublicKeyVersionType.vpub;
             }
 
             // This runs only on initialization, so a different Key passed in later won't be

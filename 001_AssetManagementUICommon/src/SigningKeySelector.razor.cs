@@ -50,7 +50,7 @@ namespace AssetManagement.UI.Common
                         return "Client Key";
                     case SigningEntityType.Advisor:
                         return "Advisor Key";
-                    case SigningEntityType.GalmeNo:
+                    case SigningEntityType.System:
                         return "GalmeNo Key";
                     default:
                         // An unlisted entity type gives null, and the header then renders no label

@@ -218,7 +218,7 @@ namespace AssetManagement.UI.Common
                     builder.AddAttribute(101, "class", "col-md-4");
                     // Only hardware-device keys get the confirm component. The col-md-4 cell still
                     // renders empty, so the row keeps both columns.
-                    if (SigningKey.SigningKeySource == SigningKeySourceType.HardwareDevice)
+                    if (SigningKey.SigningKeySource is SigningKeySourceType.Trezor or SigningKeySourceType.Ledger)
                     {
                         builder.OpenComponent<ConfirmAddressOnDevice>(102);
                         builder.AddAttribute(103, "SigningKey", SigningKey);

@@ -88,7 +88,7 @@ namespace AssetManagement.UI.Common
         {
             switch (Key.SigningEntity)
             {
-                case SigningEntityType.GalmeNo:
+                case SigningEntityType.System:
                     KeyEntity = "GalmeNo";
                     break;
                 case SigningEntityType.Advisor:
@@ -108,11 +108,11 @@ namespace AssetManagement.UI.Common
             ExtendedPublicKeyVersionType xpubVersion;
             if (Key.FirstDerivation == 0)
             {
-                xpubVersion = ExtendedPublicKeyVersionType.deposit_segwit;
+                xpubVersion = ExtendedPublicKeyVersionType.Zpub;
             }
             else
             {
-                xpubVersion = ExtendedPublicKeyVersionType.wallet;
+                xpubVersion = ExtendedPublicKeyVersionType.Vpub;
             }
 
             // This writes into the Key object passed in by the parent, not into a component-local

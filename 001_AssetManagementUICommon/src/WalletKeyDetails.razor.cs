@@ -48,7 +48,7 @@ namespace AssetManagement.UI.Common
                 case SigningEntityType.Advisor:
                     builder.AddMarkupContent(7, "<span>Advisor Key</span>");
                     break;
-                case SigningEntityType.GalmeNo:
+                case SigningEntityType.System:
                     builder.AddMarkupContent(8, "<span>GalmeNo Key</span>");
                     break;
             }

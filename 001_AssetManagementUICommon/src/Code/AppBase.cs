@@ -41,7 +41,7 @@ namespace AssetManagement.UI.Common.Code
                     Alerts.RaiseAlertEvent(new AlertModel()
                     {
                         Timestamp = DateTime.Now,
-                        Icon = AlertIcons.Info,
+                        Icon = AlertIcons.CircleContainedInfo,
                         Type = AlertType.TransactionFailed
                     });
                     break;
@@ -50,8 +50,8 @@ namespace AssetManagement.UI.Common.Code
                 case Core.Models.Transactions.TransactionSpendState.Broadcast:
                     Alerts.RaiseAlertEvent(new AlertModel()
                     {
-                        Icon = AlertIcons.Info,
-                        Type = AlertType.TransactionMempool,
+                        Icon = AlertIcons.CircleContainedInfo,
+                        Type = AlertType.TransactionBroadcast,
                         Timestamp = DateTime.Now
                     });
                     break;
@@ -60,7 +60,7 @@ namespace AssetManagement.UI.Common.Code
                 case Core.Models.Transactions.TransactionSpendState.Confirmed2:
                     Alerts.RaiseAlertEvent(new AlertModel()
                     {
-                        Icon = AlertIcons.Success,
+                        Icon = AlertIcons.CircleContainedCheck,
                         Type = AlertType.TransactionConfirmed,
                         Timestamp = DateTime.Now
                     });
@@ -78,8 +78,8 @@ namespace AssetManagement.UI.Common.Code
                 case Core.Models.Transactions.TransactionSpendState.Created:
                     Alerts.RaiseAlertEvent(new AlertModel()
                     {
-                        Icon = AlertIcons.Info,
-                        Type = AlertType.TransactionStarted,
+                        Icon = AlertIcons.CircleContainedInfo,
+                        Type = AlertType.TransactionCreated,
                         Timestamp = DateTime.Now
                     });
                     break;

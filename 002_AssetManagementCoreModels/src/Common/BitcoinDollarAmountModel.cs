@@ -1,4 +1,3 @@
-using AssetManagement.Core.Models.Wallets;
 
 namespace AssetManagement.Core.Models.Common
 {

@@ -1,4 +1,3 @@
-using AssetManagement.Core.Models.Advisors;
 using System.Collections.Generic;
 
 namespace AssetManagement.Core.Models.Common

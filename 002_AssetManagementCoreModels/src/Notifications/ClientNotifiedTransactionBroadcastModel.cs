@@ -1,4 +1,3 @@
-using AssetManagement.Core.Models.Wallets;
 using AssetManagement.Core.Models.Transactions;
 
 

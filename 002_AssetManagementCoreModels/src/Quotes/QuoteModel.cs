@@ -1,4 +1,3 @@
-using AssetManagement.Core.Constants;
 
 namespace AssetManagement.Core.Models.Quotes
 {

@@ -1,4 +1,3 @@
-using AssetManagement.Core.Constants;
 using System.ComponentModel.DataAnnotations;
 
 namespace AssetManagement.Core.Models.SigningKeys

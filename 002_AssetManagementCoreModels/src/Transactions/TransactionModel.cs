@@ -1,4 +1,3 @@
-using AssetManagement.Core.Constants;
 using AssetManagement.Core.Models.CustodyFees;
 using AssetManagement.Core.Models.SigningKeys;
 using AssetManagement.Core.Models.Wallet;

@@ -24,5 +24,26 @@ namespace AssetManagement.Core.Models.Transactions
         Confirmed = 6,
         [Description("Cancelled")]
         Cancelled = 100,
+        // The broadcast lifecycle that live updates report (AppBase raises alerts on these).
+        [Description("Creating")]
+        Creating = 7,
+        [Description("Created")]
+        Created = 8,
+        [Description("Signing")]
+        Signing = 9,
+        [Description("Signed")]
+        Signed = 10,
+        [Description("Broadcast")]
+        Broadcast = 11,
+        [Description("Failed To Broadcast")]
+        FailedToBroadcast = 12,
+        [Description("Confirmed (1)")]
+        Confirmed1 = 13,
+        [Description("Confirmed (2)")]
+        Confirmed2 = 14,
+        [Description("Confirmed (3)")]
+        Confirmed3 = 15,
+        [Description("Failed To Get Confirmed")]
+        FailedToGetConfirmed = 16,
     }
 }

@@ -10,7 +10,8 @@ public enum AlertType
     TransactionBroadcast,
     TransactionConfirmed,
     TransactionCreated,
-    ServiceUnavailable
+    ServiceUnavailable,
+    TransactionFailed
 }
 
 /// <summary>

@@ -26,10 +26,10 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets
 
             switch (keySource)
             {
-                case SigningKeySourceType.HardwareTrezor:
+                case SigningKeySourceType.Trezor:
                     FormatDerivationPathForKeyExtractionTrezor p1 = new FormatDerivationPathForKeyExtractionTrezor();
                     return p1;
-                case SigningKeySourceType.HardwareLedger:
+                case SigningKeySourceType.Ledger:
                     FormatDerivationPathForKeyExtraction p = new FormatDerivationPathForKeyExtraction();
                     return p;
                 default:
@@ -46,7 +46,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets
         {
             switch (keySource)
             {
-                case SigningKeySourceType.HardwareTrezor:
+                case SigningKeySourceType.Trezor:
                     ConvertTransactionToJsonForSigningTrezor p1 = new ConvertTransactionToJsonForSigningTrezor( _sortKeys);
                     return p1;
             }
