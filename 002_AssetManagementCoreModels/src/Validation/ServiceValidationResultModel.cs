@@ -1,3 +1,4 @@
+using AssetManagement.Core.Common.Services.Utilities;
 using AssetManagement.Core.Models.APIResponses;
 using System;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ namespace AssetManagement.Core.Models.Validation
             {
                 List<string> reasons = new List<string>();
 
-                _failedReasons.ForEach(x => reasons.Add(GetEnumDescription(x)));
+                _failedReasons.ForEach(x => reasons.Add(x.GetEnumDescription()));
                 _nonEnumFailedReasons.ForEach(x => reasons.Add(x.ToString()));
 
                 return reasons;
@@ -88,19 +89,6 @@ namespace AssetManagement.Core.Models.Validation
         {
             APIServiceValidationResultResponse response = new APIServiceValidationResultResponse(IsValid, FailedReasons);
             return response;
-        }
-
-        /// <summary>
-        /// Falls back to the enum member's name when it has no Description attribute. For a value
-        /// with no matching named field, such as a combined flag, GetField returns null and this
-        /// throws.
-        /// </summary>
-        private string GetEnumDescription(Enum enumValue)
-        {
-            FieldInfo fieldInfo = enumValue.GetType().GetField(enumValue.ToString());
-            System.ComponentModel.DescriptionAttribute[] attributes = (System.ComponentModel.DescriptionAttribute[])fieldInfo.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
-
-            return attributes.Length > 0 ? attributes[0].Description : enumValue.ToString();
         }
     }
 }

@@ -23,5 +23,11 @@ namespace AssetManagement.Core.App.Common.Services.Api
             var response = await _httpClient.GetAsync("api/client-app-version");
             return await _apiBase.ParseResponseContent<APIGetEntityResponse<int>>(response);
         }
+
+        public async Task<APIGetEntityResponse<int>> GetAdvisorAppVersion()
+        {
+            var response = await _httpClient.GetAsync("api/advisor-app-version");
+            return await _apiBase.ParseResponseContent<APIGetEntityResponse<int>>(response);
+        }
     }
 }
