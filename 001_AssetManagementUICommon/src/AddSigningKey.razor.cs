@@ -1,10 +1,8 @@
-using AssetManagement.API.Client.Client;
 using AssetManagement.Core.App.Common.Interfaces.Api;
 using AssetManagement.Core.Common.Interfaces.HardwareWallets;
 using AssetManagement.Core.Common.Interfaces.HardwareWallets.Trezor;
 using AssetManagement.Core.Common.Services.Utilities;
 using AssetManagement.Core.Models.Blockchain;
-using AssetManagement.Core.Models.Conversion;
 using AssetManagement.Core.Models.HardwareDevices;
 using AssetManagement.Core.Models.HardwareDevices.Ledger;
 using AssetManagement.Core.Models.SigningKeys;

@@ -10,7 +10,6 @@ using AssetManagement.Core.Common.Interfaces.HardwareWallets.Ledger;
 using AssetManagement.Core.Common.Interfaces.HardwareWallets.Trezor;
 using AssetManagement.Core.Common.Interfaces.Utilities;
 using AssetManagement.Core.Common.Services.Utilities;
-using AssetManagement.Core.Common.Services.Validations;
 using AssetManagement.Core.Models;
 using AssetManagement.Core.Models.Authentication;
 using AssetManagement.Core.Models.Blockchain;

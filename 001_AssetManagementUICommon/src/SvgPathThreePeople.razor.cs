@@ -1,6 +1,3 @@
-using AssetManagement.Core.App.Common.Enums;
-using AssetManagement.UI.Common.Theming;
-using AssetManagement.UI.Common.Theming.Enums;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

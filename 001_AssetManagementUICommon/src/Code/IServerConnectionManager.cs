@@ -1,8 +1,4 @@
-using AssetManagement.Core.Models.CryptoWallets;
 using AssetManagement.Core.Models.FeeEstimator;
-using AssetManagement.Core.Models.Ledger;
-using AssetManagement.Core.Models.Trezor;
-using AssetManagement.Core.Models.Wallets;
 using System;
 using System.Threading.Tasks;
 

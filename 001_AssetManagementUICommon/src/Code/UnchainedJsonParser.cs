@@ -1,7 +1,5 @@
-using AssetManagement.Core.Models.CryptoWallets;
 using AssetManagement.Core.Models.SigningKeys;
 using AssetManagement.Core.Models.Transactions;
-using AssetManagement.Core.Models.Wallets;
 using AssetManagement.Core.UnitConversions;
 using System.Collections.Generic;
 
