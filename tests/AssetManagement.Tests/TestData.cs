@@ -2,6 +2,8 @@ using AssetManagement.Core.Models.SigningKeys;
 using AssetManagement.Core.Models.Transactions;
 using AssetManagement.Core.Models.Wallet;
 using NBitcoin;
+using System.Security.Claims;
+using System.Text.Json;
 
 namespace AssetManagement.Tests;
 
@@ -10,6 +12,18 @@ namespace AssetManagement.Tests;
 /// </summary>
 public static class TestData
 {
+    public static string Jwt(object payload) =>
+        "e30." + Convert.ToBase64String(JsonSerializer.SerializeToUtf8Bytes(payload)).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".sig";
+
+    /// <summary>
+    /// A token for the seeded client that expires in ten minutes.
+    /// </summary>
+    public static string ClientToken(int minutes = 10) => Jwt(new Dictionary<string, object>
+    {
+        ["exp"] = DateTimeOffset.UtcNow.AddMinutes(minutes).ToUnixTimeSeconds(),
+        [ClaimTypes.Name] = "client@example.com", [ClaimTypes.Role] = "Client", ["PublicId"] = 1001
+    });
+
     public static ExtPubKey AccountKey(int id) =>
         ExtKey.CreateFromSeed(Enumerable.Repeat((byte)id, 32).ToArray()).Derive(KeyPath.Parse("m/48'/1'/0'/2'")).Neuter();
 
