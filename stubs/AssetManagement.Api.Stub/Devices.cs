@@ -86,19 +86,18 @@ public static class Devices
         for (int n = 0; n < inputs.Count; n++)
         {
             var key = root.Derive(Bitcoin.Path(keysets[n].GetValue<string>())).PrivateKey;
-            MultisigWithOwnKey(key.PubKey, PayToMultiSigTemplate.Instance.ExtractScriptPubKeyParameters(inputs[n].Script).PubKeys, 1);
+            var multisig = PayToMultiSigTemplate.Instance.ExtractScriptPubKeyParameters(inputs[n].Script);
+            MultisigWithOwnKey(key.PubKey, multisig.PubKeys, multisig.SignatureCount);
             var hash = Bitcoin.SignatureHash(tx, n, inputs[n].Script, inputs[n].Tx.Outputs[inputs[n].Index].Value);
             signatures.Add(Convert.ToHexString(new TransactionSignature(key.Sign(hash), SigHash.All).ToBytes()).ToLowerInvariant());
         }
         return signatures;
     }
 
-    /// <summary>The address the device shows for the multisig redeem script, after checking its own key at the path is in it.</summary>
-    private static JsonObject ShowAddress(ExtKey root, JsonNode request)
+    /// <summary>The P2WSH address of a multisig script the device's own key at the path is in.</summary>
+    private static JsonObject ShowAddress(ExtKey root, KeyPath path, IEnumerable<PubKey> keys, int m)
     {
-        var path = PathOf(request["path"]);
-        var script = Script.FromHex(request["redeemScript"].GetValue<string>());
-        MultisigWithOwnKey(root.Derive(path).PrivateKey.PubKey, PayToMultiSigTemplate.Instance.ExtractScriptPubKeyParameters(script).PubKeys, 1);
+        var script = MultisigWithOwnKey(root.Derive(path).PrivateKey.PubKey, keys, m);
         return new JsonObject { ["address"] = Bitcoin.Address(script).ToString(), ["serializedPath"] = path.ToString(), ["path"] = new JsonArray(path.Indexes.Select(i => JsonValue.Create((long)i)).ToArray()) };
     }
 
@@ -126,7 +125,9 @@ public static class Devices
                     case "signTransaction":
                         return Ok(TrezorSignTransaction(root, request));
                     case "getAddress":
-                        return Ok(ShowAddress(root, request));
+                        return Ok(ShowAddress(root, PathOf(request["path"]), Cosigners(request["multisig"]), request["multisig"]["m"].GetValue<int>()));
+                    case "getFeatures":
+                        return Ok(new JsonObject { ["model"] = "T", ["label"] = "Trezor stand-in", ["major_version"] = 2, ["minor_version"] = 6, ["patch_version"] = 0, ["pin_protection"] = true, ["passphrase_protection"] = false });
                     default:
                         return Fail("Method not allowed");
                 }
@@ -155,14 +156,15 @@ public static class Devices
                     case "signP2SHTransaction":
                         return Results.Json(LedgerSignTransaction(root, request));
                     case "showMultisigAddress":
-                        return Results.Json(ShowAddress(root, request));
+                        var multisig = PayToMultiSigTemplate.Instance.ExtractScriptPubKeyParameters(Script.FromHex(request["redeemScript"].GetValue<string>()));
+                        return Results.Json(ShowAddress(root, PathOf(request["path"]), multisig.PubKeys, multisig.SignatureCount));
                     default:
-                        return Results.BadRequest("UNKNOWN_ERROR (0x6d02)");
+                        return Results.Text("UNKNOWN_ERROR (0x6d02)", statusCode: 400);
                 }
             }
             catch (InvalidOperationException e)
             {
-                return Results.BadRequest(e.Message);
+                return Results.Text(e.Message, statusCode: 400);
             }
         });
     }
