@@ -19,20 +19,24 @@ public class TwoFactorSettingsTests : IDisposable
     private IRenderedComponent<GoogleTwoFactorAuthorisation> Render(bool enabled, SigningKeyModel key, Action<bool> enabledCallback = null, Action<bool> disabledCallback = null)
     {
         _app.Server.On("/api/authenticate/is-google-auth-enabled", new APIGetEntityResponse<bool>(enabled));
-        return _app.Render<GoogleTwoFactorAuthorisation>(p => p.Add(x => x.Key, key)
+        var cut = _app.Render<GoogleTwoFactorAuthorisation>(p => p.Add(x => x.Key, key)
             .Add(x => x.EnableTwoFactorCallback, enabledCallback ?? (_ => { }))
             .Add(x => x.DisabledTwoFactorCallback, disabledCallback ?? (_ => { })));
+        cut.WaitForAssertion(() => Assert.Contains(enabled ? "IS ENABLED" : "Enable", cut.Markup));
+        return cut;
     }
 
     [Fact]
-    public void Enabling_shows_the_qr_code_and_the_right_code_enables_two_factor()
+    public async Task Enabling_shows_the_qr_code_and_the_right_code_enables_two_factor()
     {
         bool? enabled = null;
         _app.Server.On("/api/authenticate/generate-google-auth-secretkey-url", new APIGetEntityResponse<GoogleAuthSetupModel>(new GoogleAuthSetupModel { SecretKey = "SECRET", BarCodeUrl = "otpauth://totp/x?secret=SECRET" }));
         _app.Server.On("/api/authenticate/verify-initial-google-auth-totp-and-enable", body => new APIGetEntityResponse<bool>(JsonSerializer.Deserialize<InitialGoogleAuthVerifyModel>(body, Web).TotpCode == "123456"));
         var cut = Render(false, null, e => enabled = e);
 
-        Button(cut, "Enable").Click();
+        // Found and clicked in one turn of the renderer, so the render that follows the answer of
+        // is-google-auth-enabled cannot come between.
+        await cut.InvokeAsync(() => Button(cut, "Enable").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Equal("otpauth://totp/x?secret=SECRET", _app.JSInterop.VerifyInvoke("setQrCodeValue").Arguments[0]));
         cut.Find("input[name=inputOtpCode]").Input("12345");
         Assert.True(Button(cut, "Submit").HasAttribute("disabled"));
