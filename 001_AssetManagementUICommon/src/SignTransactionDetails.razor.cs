@@ -467,6 +467,7 @@ namespace AssetManagement.UI.Common
                     SignTransactionErrors.Add(ledgerResult.ErrorType.GetEnumDescription());
                 }
             }
+            StateHasChanged();
         }
 
         /// <summary>
