@@ -150,8 +150,7 @@ public static class AuthenticationEndpoints
             var user = state.User(email);
             if (user == null) return new APIServiceValidationResultResponse(false, new() { "Email not found" });
             user.PasswordResetToken = Tokens.NewPin();
-            state.SentEmails.Add(new { To = email, Subject = "Password reset token", Body = user.PasswordResetToken });
-            app.Logger.LogInformation("Password reset token for {Email}: {Token}", email, user.PasswordResetToken);
+            state.SendEmail(new { To = email, Subject = "Password reset token", Body = user.PasswordResetToken });
             return new APIServiceValidationResultResponse(true, new());
         });
         auth.MapPost("/forgotpassword", (ForgotPasswordModel model, StubState state) =>
@@ -210,7 +209,7 @@ public static class AuthenticationEndpoints
 
     private static APIActionResponse SendConfirmEmail(StubUser user, StubState state)
     {
-        state.SentEmails.Add(new { To = user.Email, Subject = "Confirm your email", Body = "confirm-" + user.PublicId });
+        state.SendEmail(new { To = user.Email, Subject = "Confirm your email", Body = "confirm-" + user.PublicId });
         return new APIActionResponse(true, new());
     }
 

@@ -62,6 +62,13 @@ public class StubState
     public List<TransactionModel> Transactions { get; } = new();
     public Dictionary<string, Transaction> OnchainTransactions { get; } = new();
     public List<object> SentEmails { get; } = new();
+
+    /// <summary>Keeps an e-mail the platform would send, and writes it to the log.</summary>
+    public void SendEmail(object email)
+    {
+        SentEmails.Add(email);
+        Console.WriteLine("E-mail sent: " + JsonSerializer.Serialize(email));
+    }
     public decimal BtcUsdRate { get; set; }
     public readonly object Lock = new();
     private int _nextId = 100;

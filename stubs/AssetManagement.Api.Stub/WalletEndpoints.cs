@@ -125,7 +125,7 @@ public static class WalletEndpoints
 
     private static APIActionResponse Email(StubState state, StubUser user, string subject, WalletModel wallet)
     {
-        state.SentEmails.Add(new { To = user.Email, Subject = subject, WalletId = wallet.Id, Keys = wallet.WalletKeys.Select(k => k.SigningKey.ExtendedPublicKey).ToList() });
+        state.SendEmail(new { To = user.Email, Subject = subject, WalletId = wallet.Id, Keys = wallet.WalletKeys.Select(k => k.SigningKey.ExtendedPublicKey).ToList() });
         return new APIActionResponse(true, new());
     }
 
