@@ -95,9 +95,10 @@ public static class TransactionEndpoints
             return new APIActionResponse<TransactionModel>(t, t != null, t != null ? new() : new() { "Insufficient funds" }, true);
         });
         builder.MapPost("/migrate-wallet-new-client-key", (MigrateWalletTransactionRequestModel request, HttpContext context, StubState state) =>
-            new APIGetEntityResponse<TransactionModel>(BuildSweep(state, context.CurrentUser(), request, TransactionType.MigrateWalletToNewClientKey, TransactionOutputPurpose.MigrateToNewClientKey)));
-        builder.MapPost("/migrate-wallet-new-advisor", (MigrateWalletTransactionRequestModel request, HttpContext context, StubState state) =>
-            new APIGetEntityResponse<TransactionModel>(BuildSweep(state, context.CurrentUser(), request, TransactionType.MigrateWalletToNewAdvisorKey, TransactionOutputPurpose.MigrateToNewAdvisor)));
+            new APIGetEntityResponse<TransactionModel>(BuildSweep(state, context.CurrentUser(), request.DestinationAddress.Address, request.MiningFeeBitcoin, TransactionType.MigrateWalletToNewClientKey, TransactionOutputPurpose.MigrateToNewClientKey)));
+        // The request names nothing: the funds go to the receiving address the new adviser's wallet is given.
+        builder.MapPost("/migrate-wallet-new-advisor", (MigrateToNewAdvisorTransactionRequestModel request, HttpContext context, StubState state) =>
+            new APIGetEntityResponse<TransactionModel>(BuildSweep(state, context.CurrentUser(), state.WalletOf(context.CurrentUser()).Addresses.First().Address, TransactionEndpoints.FeeRate(3) * 250 / 100_000_000m, TransactionType.MigrateWalletToNewAdvisorKey, TransactionOutputPurpose.MigrateToNewAdvisor)));
 
         app.MapGet("/api/fees/fee-rate", (int includedWithinBlocks) => new APIGetEntityResponse<decimal>(FeeRate(includedWithinBlocks)));
         app.MapGet("/api/fees/fee-rate-estimates", () => new APIGetEntityResponse<FeeEstimatorModel>(FeeEstimates()));
@@ -182,11 +183,11 @@ public static class TransactionEndpoints
         return t;
     }
 
-    private static TransactionModel BuildSweep(StubState state, StubUser user, MigrateWalletTransactionRequestModel request, TransactionType type, TransactionOutputPurpose purpose)
+    private static TransactionModel BuildSweep(StubState state, StubUser user, string destination, decimal miningFee, TransactionType type, TransactionOutputPurpose purpose)
     {
         var wallet = state.WalletOf(user);
-        decimal all = wallet.Addresses.SelectMany(a => a.Utxos).Sum(u => u.Amount) - request.MiningFeeBitcoin;
-        return Build(state, user, new[] { (request.DestinationAddress.Address, all, purpose) }, request.MiningFeeBitcoin, type);
+        decimal all = wallet.Addresses.SelectMany(a => a.Utxos).Sum(u => u.Amount) - miningFee;
+        return Build(state, user, new[] { (destination, all, purpose) }, miningFee, type);
     }
 }
 
