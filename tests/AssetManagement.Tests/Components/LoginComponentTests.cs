@@ -28,7 +28,6 @@ public class LoginComponentTests : IDisposable
 
     private static LoginResultModel Success() => new() { Successful = true, IsCorrectPortal = true, Token = Token, RefreshToken = "refresh" };
 
-    private static AngleSharp.Dom.IElement Button(IRenderedComponent<LoginComponent> cut, string text) => cut.FindAll("button").Last(b => b.TextContent.Trim() == text);
 
     [Fact]
     public void Password_login_sends_the_form_and_opens_the_pin_dialog_when_two_factor_is_on()
@@ -37,7 +36,7 @@ public class LoginComponentTests : IDisposable
         _app.Server.On("/api/v2/authenticate/login", new LoginResultModel { RequiresTwoFactor = true, Successful = true, Token = Token, IsCorrectPortal = true });
         var cut = RenderLogin();
 
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
 
         cut.WaitForAssertion(() => Assert.Equal("twoFactorModal", _app.JSInterop.VerifyInvoke("openModal").Arguments[0]));
         var sent = JsonSerializer.Deserialize<LoginModel>(_app.Server.Last("/api/v2/authenticate/login").Body, new JsonSerializerOptions(JsonSerializerDefaults.Web));
@@ -50,14 +49,14 @@ public class LoginComponentTests : IDisposable
     public void An_empty_form_or_a_refused_login_sends_nothing_or_shows_the_error_and_the_wrong_portal_notice()
     {
         var cut = _app.Render<LoginComponent>(p => p.Add(x => x.UserPortal, UserType.Client));
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
         Assert.Contains("Email is required.", cut.Markup);
         Assert.Empty(_app.Server.Requests);
 
         _app.Server.On("/api/v2/authenticate/login", new LoginResultModel { Error = "Please use the portal for your account", IsCorrectPortal = false });
         cut.Find("#email").Change("adviser@example.com");
         cut.Find("#password").Change("Adviser-pass-1");
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
 
         cut.WaitForAssertion(() => Assert.Contains("Please use the portal for your account", cut.Find(".alert-danger").TextContent));
         Assert.Contains("Please login through client portal", cut.Markup);
@@ -71,20 +70,20 @@ public class LoginComponentTests : IDisposable
         _app.Server.On("/api/v2/authenticate/login-two-factor", body =>
             JsonSerializer.Deserialize<LoginModel>(body, new JsonSerializerOptions(JsonSerializerDefaults.Web)).TwoFactorPin == "123456" ? Success() : new LoginResultModel { Error = "Incorrect two factor pin" });
         var cut = RenderLogin();
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
 
         foreach (string pin in new[] { "12345", "1234567" })
         {
             cut.Find("#twoFactorPin").Input(pin);
-            Assert.True(Button(cut, "Submit").HasAttribute("disabled"));
+            Assert.True(TestApp.Button(cut, "Submit").HasAttribute("disabled"));
         }
         cut.Find("#twoFactorPin").Input("654321");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
         cut.WaitForAssertion(() => Assert.Contains("Incorrect two factor pin", cut.Markup));
         Assert.Empty(_app.Storage.Items);
 
         cut.Find("#twoFactorPin").Input("123456");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
 
         cut.WaitForAssertion(() => Assert.True(_loggedIn));
         Assert.Equal(JsonSerializer.Serialize(Token), _app.Storage.Items["authToken"]);
@@ -102,11 +101,11 @@ public class LoginComponentTests : IDisposable
         });
         _app.Server.On("/api/v2/authenticate/login-reset-two-factor", Success());
         var cut = RenderLogin();
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
         cut.Find("a:contains('Lost two factor authenticator?')").Click();
         cut.Find("input[name=confirm-ready]").Change(true);
 
-        Button(cut, "Use Trezor").Click();
+        TestApp.Button(cut, "Use Trezor").Click();
 
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("signTrezorMessage"));
         var request = JsonSerializer.Deserialize<TrezorSignMessageRequest>((string)_app.JSInterop.VerifyInvoke("signTrezorMessage").Arguments[1]);
@@ -115,7 +114,7 @@ public class LoginComponentTests : IDisposable
         await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\",\"address\":\"a\"}}"));
         cut.WaitForAssertion(() => Assert.Equal("otpauth://totp/x?secret=NEWSECRET", _app.JSInterop.VerifyInvoke("setQrCodeValue").Arguments[0]));
         cut.Find("#twoFactorPin").Input("111222");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
 
         cut.WaitForAssertion(() => Assert.EndsWith("/", _app.Services.GetService(typeof(NavigationManager)) is NavigationManager n ? n.Uri : ""));
         var sent = JsonSerializer.Deserialize<LoginModel>(_app.Server.Last("/api/v2/authenticate/login-reset-two-factor").Body, new JsonSerializerOptions(JsonSerializerDefaults.Web));
@@ -132,11 +131,11 @@ public class LoginComponentTests : IDisposable
             NewGoogleAuthSetup = new GoogleAuthSetupModel { SecretKey = "S", BarCodeUrl = "otpauth://x" }
         });
         var cut = RenderLogin();
-        Button(cut, "Log In").Click();
+        TestApp.Button(cut, "Log In").Click();
         cut.Find("a:contains('Lost two factor authenticator?')").Click();
         cut.Find("input[name=confirm-ready]").Change(true);
 
-        Button(cut, "Use Ledger").Click();
+        TestApp.Button(cut, "Use Ledger").Click();
 
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("LedgerSignMessageJS"));
         var request = JsonSerializer.Deserialize<JsonElement>((string)_app.JSInterop.VerifyInvoke("LedgerSignMessageJS").Arguments[1]);

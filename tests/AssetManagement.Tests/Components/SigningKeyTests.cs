@@ -22,8 +22,6 @@ public class SigningKeyTests : IDisposable
         SigningEntity = SigningEntityType.Client, SigningKeySource = source, Bip = 48, FirstDerivation = 1, SecondDerivation = 0, ThirdDerivation = 2, MessageSigningBip = 44, MessageSigningFirstDerivation = 1
     };
 
-    private static AngleSharp.Dom.IElement Button<T>(IRenderedComponent<T> cut, string text) where T : Microsoft.AspNetCore.Components.IComponent =>
-        cut.FindAll("button").Last(b => b.TextContent.Trim() == text);
 
     [Fact]
     public async Task A_trezor_key_is_extracted_named_and_handed_to_the_page()
@@ -32,7 +30,7 @@ public class SigningKeyTests : IDisposable
         var key = NewKey(SigningKeySourceType.Trezor);
         var cut = _app.Render<AddSigningKey>(p => p.Add(x => x.NewKey, key).Add(x => x.Errors, new List<string>()).Add(x => x.CurrentNetwork, BitcoinNetwork.TestNet).Add(x => x.SaveKeyCallback, k => saved = k));
 
-        Button(cut, "Extract Key").Click();
+        TestApp.Button(cut, "Extract Key").Click();
 
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("extractManyTrezorPublicKeys"));
         var call = _app.JSInterop.VerifyInvoke("extractManyTrezorPublicKeys");
@@ -43,11 +41,11 @@ public class SigningKeyTests : IDisposable
         await cut.InvokeAsync(() => cut.Instance.TrezorGetManyPublicKeysCallback(JsonSerializer.Serialize(new { success = true, payload = new[] { new { xpub = tpub }, new { xpub = "message-xpub" } } })));
 
         cut.Find("#name").Change("");
-        Button(cut, "Add Key").Click();
+        TestApp.Button(cut, "Add Key").Click();
         Assert.Contains("The Name field is required.", cut.Markup);
         Assert.Null(saved);
         cut.Find("#name").Change("My Trezor");
-        Button(cut, "Add Key").Click();
+        TestApp.Button(cut, "Add Key").Click();
 
         Assert.Same(key, saved);
         Assert.Equal((tpub, "message-xpub", "My Trezor"), (saved.ExtendedPublicKey, saved.MessageSigningPubKey, saved.Name));
@@ -62,7 +60,7 @@ public class SigningKeyTests : IDisposable
     {
         var cut = _app.Render<AddSigningKey>(p => p.Add(x => x.NewKey, NewKey(SigningKeySourceType.Ledger)).Add(x => x.Errors, new List<string>()).Add(x => x.CurrentNetwork, BitcoinNetwork.MainNet));
 
-        Button(cut, "Extract Key").Click();
+        TestApp.Button(cut, "Extract Key").Click();
 
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("LedgerGetXpubJS"));
         var request = JsonSerializer.Deserialize<JsonElement>((string)_app.JSInterop.VerifyInvoke("LedgerGetXpubJS").Arguments[1]);
@@ -86,9 +84,9 @@ public class SigningKeyTests : IDisposable
         {
             var cut = _app.Render<ConfirmSigningKey>(p => p.Add(x => x.CurrentKey, current).Add(x => x.NewKey, new SigningKeyModel { Id = 3, SigningKeySource = SigningKeySourceType.Trezor, Bip = 48, FirstDerivation = 1, ThirdDerivation = 2 })
                 .Add(x => x.Errors, new List<string>()).Add(x => x.ConfirmKeyCallback, k => confirmed.Add(k)));
-            Button(cut, "Display On Device").Click();
+            TestApp.Button(cut, "Display On Device").Click();
             cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback(JsonSerializer.Serialize(new { success = true, payload = new { xpub = xpubOnDevice } }))).Wait();
-            Button(cut, "Confirm Key").Click();
+            TestApp.Button(cut, "Confirm Key").Click();
             return cut;
         }
 
@@ -113,7 +111,7 @@ public class SigningKeyTests : IDisposable
         }
 
         var selector = _app.Render<SigningKeySelector>(p => p.Add(x => x.Entity, SigningEntityType.Client).Add(x => x.WalletKey, new WalletKeyModel { SigningKey = key }));
-        Button(selector, "Remove").Click();
+        TestApp.Button(selector, "Remove").Click();
         Assert.Equal("removeKeyModal", _app.JSInterop.VerifyInvoke("openModal").Arguments[0]);
     }
 

@@ -16,8 +16,6 @@ public class TransactionTests : IDisposable
     private readonly TestApp _app = new();
     private static readonly JsonSerializerOptions Web = new(JsonSerializerDefaults.Web);
 
-    private static AngleSharp.Dom.IElement Button<T>(IRenderedComponent<T> cut, string text) where T : Microsoft.AspNetCore.Components.IComponent =>
-        cut.FindAll("button").Last(b => b.TextContent.Trim() == text);
 
     private static string Text<T>(IRenderedComponent<T> cut) where T : Microsoft.AspNetCore.Components.IComponent =>
         System.Text.RegularExpressions.Regex.Replace(cut.Markup, "<[^>]+>", "");
@@ -35,7 +33,7 @@ public class TransactionTests : IDisposable
         var transaction = TestData.Transaction();
         var cut = RenderSign(transaction, SigningKeySourceType.Trezor);
 
-        Button(cut, "Sign").Click();
+        TestApp.Button(cut, "Sign").Click();
 
         var call = _app.JSInterop.VerifyInvoke("signTrezorMultisig");
         Assert.Equal("test", call.Arguments[3]);
@@ -46,13 +44,13 @@ public class TransactionTests : IDisposable
         Assert.Equal("30aa01", transaction.Inputs.Single(i => i.OnchainTransactionId == "aa").Signatures.Single().Signature);
         Assert.Equal("30bb01", transaction.Inputs.Single(i => i.OnchainTransactionId == "bb").Signatures.Single().Signature);
         Assert.All(transaction.Inputs, i => Assert.Equal(3, i.Signatures.Single().SigningKeyId));
-        Assert.NotNull(Button(cut, "Send"));
+        Assert.NotNull(TestApp.Button(cut, "Send"));
 
         cut.InvokeAsync(() => cut.Instance.TrezorSignMultisigKeyCallback(result)).Wait();
         Assert.Contains("Signature already exists", cut.Markup);
         Assert.All(transaction.Inputs, i => Assert.Single(i.Signatures));
 
-        Button(cut, "Cancel").Click();
+        TestApp.Button(cut, "Cancel").Click();
         Assert.Equal("signTransactionModal", _app.JSInterop.VerifyInvoke("closeModal").Arguments[0]);
     }
 
@@ -64,7 +62,7 @@ public class TransactionTests : IDisposable
         _app.Server.On("/api/transaction/partial-tx-outputs-hex", "outputs-hex");
         var cut = RenderSign(transaction, SigningKeySourceType.Ledger);
 
-        Button(cut, "Sign").Click();
+        TestApp.Button(cut, "Sign").Click();
 
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("LedgerSignMultisigJS"));
         var request = JsonSerializer.Deserialize<LedgerSignTransactionRequest>((string)_app.JSInterop.VerifyInvoke("LedgerSignMultisigJS").Arguments[1]);
@@ -74,7 +72,7 @@ public class TransactionTests : IDisposable
         cut.InvokeAsync(() => cut.Instance.LedgerSignMultisigCallback("{\"Result\":{\"Success\":true},\"Signatures\":[\"30aa01\",\"30bb01\"]}")).Wait();
 
         Assert.Equal("30aa01", transaction.Inputs.Single(i => i.OnchainTransactionId == "aa").Signatures.Single().Signature);
-        cut.WaitForAssertion(() => Assert.NotNull(Button(cut, "Send")));
+        cut.WaitForAssertion(() => Assert.NotNull(TestApp.Button(cut, "Send")));
     }
 
     [Fact]
@@ -118,12 +116,12 @@ public class TransactionTests : IDisposable
         _app.Server.On("/api/wallet/send-backup-wallet-details-client", new APIActionResponse(true, new()));
         var page = _app.Render<Home>();
 
-        page.WaitForAssertion(() => Button(page, "Sign").Click());
+        page.WaitForAssertion(() => TestApp.Button(page, "Sign").Click());
         page.WaitForAssertion(() => Assert.Equal("signTransactionModal", _app.JSInterop.VerifyInvoke("openModal").Arguments[0]));
         var sign = page.FindComponent<SignTransactionDetails>();
-        Button(sign, "Sign").Click();
+        TestApp.Button(sign, "Sign").Click();
         sign.InvokeAsync(() => sign.Instance.TrezorSignMultisigKeyCallback("{\"success\":true,\"payload\":{\"signatures\":[\"30aa\",\"30bb\"]}}")).Wait();
-        Button(sign, "Send").Click();
+        TestApp.Button(sign, "Send").Click();
 
         page.WaitForAssertion(() => Assert.NotNull(_app.Server.Requests.FirstOrDefault(r => r.PathAndQuery == "/api/transaction/client-cosign").Body));
         var sent = JsonSerializer.Deserialize<TransactionCosignaturesModel>(_app.Server.Last("/api/transaction/client-cosign").Body, Web);
@@ -137,7 +135,7 @@ public class TransactionTests : IDisposable
         var address = TestData.Address(33, 1, 0, true);
         var cut = _app.Render<ConfirmAddressOnDevice>(p => p.Add(x => x.SigningKey, TestData.Key(3, SigningEntityType.Client)).Add(x => x.Address, address));
 
-        Button(cut, "Confirm On Device").Click();
+        TestApp.Button(cut, "Confirm On Device").Click();
 
         var call = _app.JSInterop.VerifyInvoke("confirmAddressOnDevice");
         Assert.Equal("Trezor", call.Arguments[1]);
@@ -147,7 +145,7 @@ public class TransactionTests : IDisposable
         Assert.Contains("Address confirmed on device", cut.Markup);
 
         _app.JSInterop.SetupVoid("confirmAddressOnDevice", _ => true).SetException(new Microsoft.JSInterop.JSException("Pubkey not found in multisig script"));
-        Button(cut, "Confirm On Device").Click();
+        TestApp.Button(cut, "Confirm On Device").Click();
         cut.WaitForAssertion(() => Assert.Contains("Incorrect Device", cut.Markup));
     }
 

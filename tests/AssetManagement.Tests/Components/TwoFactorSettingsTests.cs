@@ -14,7 +14,6 @@ public class TwoFactorSettingsTests : IDisposable
     private readonly TestApp _app = new();
     private static readonly JsonSerializerOptions Web = new(JsonSerializerDefaults.Web);
 
-    private static AngleSharp.Dom.IElement Button(IRenderedComponent<GoogleTwoFactorAuthorisation> cut, string text) => cut.FindAll("button").Last(b => b.TextContent.Trim() == text);
 
     private IRenderedComponent<GoogleTwoFactorAuthorisation> Render(bool enabled, SigningKeyModel key, Action<bool> enabledCallback = null, Action<bool> disabledCallback = null)
     {
@@ -36,15 +35,15 @@ public class TwoFactorSettingsTests : IDisposable
 
         // Found and clicked in one turn of the renderer, so the render that follows the answer of
         // is-google-auth-enabled cannot come between.
-        await cut.InvokeAsync(() => Button(cut, "Enable").ClickAsync(new()));
+        await cut.InvokeAsync(() => TestApp.Button(cut, "Enable").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Equal("otpauth://totp/x?secret=SECRET", _app.JSInterop.VerifyInvoke("setQrCodeValue").Arguments[0]));
         cut.Find("input[name=inputOtpCode]").Input("12345");
-        Assert.True(Button(cut, "Submit").HasAttribute("disabled"));
+        Assert.True(TestApp.Button(cut, "Submit").HasAttribute("disabled"));
         cut.Find("input[name=inputOtpCode]").Input("654321");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
         cut.WaitForAssertion(() => Assert.Contains("Verification failed, try again", cut.Markup));
         cut.Find("input[name=inputOtpCode]").Input("123456");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
 
         cut.WaitForAssertion(() => Assert.Contains("IS ENABLED", cut.Markup));
         Assert.True(enabled);
@@ -64,10 +63,10 @@ public class TwoFactorSettingsTests : IDisposable
             JsonSerializer.Deserialize<ChangeTwoFactorModel>(body, Web).AuthenticatorSetupPin == "123456" ? new ChangeTwoFactorResponseModel { Successful = true } : new ChangeTwoFactorResponseModel { Error = "Incorrect authenticator pin" });
         var cut = Render(true, key);
 
-        Button(cut, "Change Device").Click();
+        TestApp.Button(cut, "Change Device").Click();
         Assert.Equal("disbaleGoogleAuthModal", _app.JSInterop.VerifyInvoke("openModal").Arguments[0]);
         cut.Find("input[name=confirm-ready]").Change(true);
-        Button(cut, "Change 2FA").Click();
+        TestApp.Button(cut, "Change 2FA").Click();
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("signTrezorMessage"));
         var request = JsonSerializer.Deserialize<TrezorSignMessageRequest>((string)_app.JSInterop.VerifyInvoke("signTrezorMessage").Arguments[1]);
         // The coin follows the key's first derivation: 1 is the test network.
@@ -75,15 +74,15 @@ public class TwoFactorSettingsTests : IDisposable
         await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("setQrCodeValue"));
         cut.Find("#twoFactorPin").Input("999999");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
         cut.WaitForAssertion(() => Assert.Contains("Incorrect authenticator pin", cut.Markup));
         Assert.Empty(cut.FindAll("#twoFactorPin"));
 
         cut.Find("input[name=confirm-ready]").Change(true);
-        Button(cut, "Change 2FA").Click();
+        TestApp.Button(cut, "Change 2FA").Click();
         await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
         cut.Find("#twoFactorPin").Input("123456");
-        Button(cut, "Submit").Click();
+        TestApp.Button(cut, "Submit").Click();
 
         cut.WaitForAssertion(() => Assert.Equal("disbaleGoogleAuthModal", _app.JSInterop.VerifyInvoke("closeModal").Arguments[0]));
         var sent = JsonSerializer.Deserialize<ChangeTwoFactorModel>(_app.Server.Last("/api/v2/authenticate/change-two-factor/").Body, Web);
@@ -97,9 +96,9 @@ public class TwoFactorSettingsTests : IDisposable
         _app.Server.On("/api/authenticate/disable-google-auth", new APIActionResponse<int>(0, true, new(), true));
         var cut = Render(true, null, disabledCallback: e => reported = e);
 
-        Button(cut, "Change Device").Click();
+        TestApp.Button(cut, "Change Device").Click();
         cut.Find("input[name=confirm-ready]").Change(true);
-        Button(cut, "Change 2FA").Click();
+        TestApp.Button(cut, "Change 2FA").Click();
 
         cut.WaitForAssertion(() => Assert.False(reported));
         Assert.Contains("Enable", cut.Markup);
