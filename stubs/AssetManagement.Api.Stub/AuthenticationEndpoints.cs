@@ -46,6 +46,19 @@ public static class AuthenticationEndpoints
         }
     }
 
+    /// <summary>
+    /// Takes the issued secret as the user's authenticator once the device has signed the issued PIN
+    /// and the new authenticator's PIN matches; else the reason it was refused.
+    /// </summary>
+    private static string ReplaceAuthenticator(StubState state, StubUser user, string secret, string signingPin, string signature, string newPin)
+    {
+        if (secret != user.PendingSecret || !SignedByClientKey(state, user, signingPin, signature)) return "The device signature is not valid";
+        if (!Tokens.TotpMatches(user.PendingSecret, newPin)) return "Incorrect authenticator pin";
+        user.TotpSecret = user.PendingSecret;
+        user.PendingSecret = user.PendingSigningPin = null;
+        return null;
+    }
+
     /// <summary>A new authenticator secret and a PIN for the user's device to sign.</summary>
     private static ResetTwoFactorAuthenticatorModel IssueReset(StubState state, StubUser user)
     {
@@ -91,11 +104,8 @@ public static class AuthenticationEndpoints
         {
             var user = PasswordMatches(state, model);
             if (user == null) return Failed("Incorrect email or password");
-            if (model.AuthenticatorSecret != user.PendingSecret || !SignedByClientKey(state, user, model.SignaturePin, model.Signature)) return Failed("The device signature is not valid");
-            if (!Tokens.TotpMatches(user.PendingSecret, model.TwoFactorPin)) return Failed("Incorrect authenticator pin");
-            user.TotpSecret = user.PendingSecret;
-            user.PendingSecret = user.PendingSigningPin = null;
-            return SignedIn(user, tokens);
+            string error = ReplaceAuthenticator(state, user, model.AuthenticatorSecret, model.SignaturePin, model.Signature, model.TwoFactorPin);
+            return error == null ? SignedIn(user, tokens) : Failed(error);
         });
         v2.MapPost("/refresh-token", ([FromBody] string refreshToken, StubState state, Tokens tokens) =>
         {
@@ -105,14 +115,8 @@ public static class AuthenticationEndpoints
         v2.MapPost("/change-two-factor-request", (HttpContext context, StubState state) => IssueReset(state, context.CurrentUser()));
         v2.MapPost("/change-two-factor", (ChangeTwoFactorModel model, HttpContext context, StubState state) =>
         {
-            var user = context.CurrentUser();
-            if (model.AuthenticatorSecretKey != user.PendingSecret || !SignedByClientKey(state, user, model.TwoFactorPin, model.Signature))
-                return new ChangeTwoFactorResponseModel { Error = "The device signature is not valid" };
-            if (!Tokens.TotpMatches(user.PendingSecret, model.AuthenticatorSetupPin))
-                return new ChangeTwoFactorResponseModel { Error = "Incorrect authenticator pin" };
-            user.TotpSecret = user.PendingSecret;
-            user.PendingSecret = user.PendingSigningPin = null;
-            return new ChangeTwoFactorResponseModel { Successful = true };
+            string error = ReplaceAuthenticator(state, context.CurrentUser(), model.AuthenticatorSecretKey, model.TwoFactorPin, model.Signature, model.AuthenticatorSetupPin);
+            return new ChangeTwoFactorResponseModel { Successful = error == null, Error = error };
         });
 
         var auth = app.MapGroup("/api/authenticate");
@@ -202,7 +206,7 @@ public static class AuthenticationEndpoints
 
     private static APIActionResponse ConfirmEmail([FromBody] string token, StubState state)
     {
-        var user = state.Users.SingleOrDefault(u => u.PasswordResetToken == null && token != null && token == "confirm-" + u.PublicId);
+        var user = state.Users.SingleOrDefault(u => token != null && token == "confirm-" + u.PublicId);
         if (user != null) user.EmailConfirmed = true;
         return new APIActionResponse(user != null, user != null ? new() : new() { "Invalid token" });
     }

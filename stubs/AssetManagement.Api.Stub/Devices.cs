@@ -24,6 +24,8 @@ public static class Devices
         return string.IsNullOrEmpty(text) || text == "m" ? null : Bitcoin.Path(text);
     }
 
+    private static JsonArray Numbers(KeyPath path) => new(path.Indexes.Select(i => JsonValue.Create((long)i)).ToArray());
+
     private static uint? TrezorVersion(string coin) => coin?.ToLowerInvariant() switch
     {
         "btc" or "bitcoin" => Bitcoin.Xpub,
@@ -39,7 +41,7 @@ public static class Devices
         var key = root.Derive(path).Neuter();
         return new JsonObject
         {
-            ["path"] = new JsonArray(path.Indexes.Select(i => JsonValue.Create((long)i)).ToArray()), ["serializedPath"] = path.ToString(),
+            ["path"] = Numbers(path), ["serializedPath"] = path.ToString(),
             ["xpub"] = version == null ? null : Bitcoin.Encode(key, version.Value), ["chainCode"] = Convert.ToHexString(key.ChainCode).ToLowerInvariant(),
             ["childNum"] = key.Child, ["publicKey"] = key.PubKey.ToHex(), ["fingerprint"] = BitConverter.ToUInt32(key.ParentFingerprint.ToBytes()), ["depth"] = key.Depth
         };
@@ -98,7 +100,7 @@ public static class Devices
     private static JsonObject ShowAddress(ExtKey root, KeyPath path, IEnumerable<PubKey> keys, int m)
     {
         var script = MultisigWithOwnKey(root.Derive(path).PrivateKey.PubKey, keys, m);
-        return new JsonObject { ["address"] = Bitcoin.Address(script).ToString(), ["serializedPath"] = path.ToString(), ["path"] = new JsonArray(path.Indexes.Select(i => JsonValue.Create((long)i)).ToArray()) };
+        return new JsonObject { ["address"] = Bitcoin.Address(script).ToString(), ["serializedPath"] = path.ToString(), ["path"] = Numbers(path) };
     }
 
     public static void MapDeviceEndpoints(this WebApplication app)
