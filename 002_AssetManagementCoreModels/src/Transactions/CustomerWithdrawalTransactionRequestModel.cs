@@ -46,8 +46,8 @@ namespace AssetManagement.Core.Models.Transactions
 
         public void AddRecipient()
         {
-            // Adds a row only while the count is at most MaxRecipients.
-            if (Recipients.Count > MaxRecipients) return;
+            // Adds a row only while the count is below MaxRecipients.
+            if (Recipients.Count >= MaxRecipients) return;
 
             CustomerWithdrawalRecipientModal recipient = new CustomerWithdrawalRecipientModal();
             Recipients.Add(recipient);

@@ -27,7 +27,7 @@ public enum ClientMigrateWalletValidationErrors
     BelowMinimumMiningFee = 6,
 
     [Description("Included in blocks above maximum")]
-    IncludedInBlocksCountAboveMaximum = 6,
+    IncludedInBlocksCountAboveMaximum = 17,
 
     [Description("Key cannot be the same as Advisor key")]
     ExtendedPubKeySameAsAdvisorKey = 7,

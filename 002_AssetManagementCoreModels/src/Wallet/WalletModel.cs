@@ -221,16 +221,20 @@ namespace AssetManagement.Core.Models.Wallet
         {
             if (isDescending)
             {
-                // Paging runs before this filter, so a page can come back with fewer than
-                // ItemsPerPage items.
-                return this.TransactionsSortedBy(property, isDescending, pagination)
+                // Filtered before paging, so a page holds ItemsPerPage matching items while there
+                // are enough.
+                return this.TransactionsSortedBy(property, isDescending)
                     .Where(x => x.State == TransactionSpendState.Confirmed || x.State == TransactionSpendState.PendingBroadcastConfirmations)
+                    .Skip(pagination?.SkipItems ?? 0)
+                    .Take(pagination?.ItemsPerPage ?? int.MaxValue)
                     .ToList();
             }
             else
             {
-                return this.TransactionsSortedBy(property, isDescending, pagination)
+                return this.TransactionsSortedBy(property, isDescending)
                     .Where(x => x.State == TransactionSpendState.Confirmed || x.State == TransactionSpendState.PendingBroadcastConfirmations)
+                    .Skip(pagination?.SkipItems ?? 0)
+                    .Take(pagination?.ItemsPerPage ?? int.MaxValue)
                     .ToList();
             }
         }
@@ -238,16 +242,19 @@ namespace AssetManagement.Core.Models.Wallet
         {
             if (isDescending)
             {
-                // The same page-then-filter order applies here, so pending pages can also come
-                // back short.
-                return this.TransactionsSortedBy(property, isDescending, pagination)
+                // Filtered before paging, as the broadcast list is.
+                return this.TransactionsSortedBy(property, isDescending)
                     .Where(x => x.State != TransactionSpendState.Confirmed && x.State != TransactionSpendState.PendingBroadcastConfirmations)
+                    .Skip(pagination?.SkipItems ?? 0)
+                    .Take(pagination?.ItemsPerPage ?? int.MaxValue)
                     .ToList();
             }
             else
             {
-                return this.TransactionsSortedBy(property, isDescending, pagination)
+                return this.TransactionsSortedBy(property, isDescending)
                     .Where(x => x.State != TransactionSpendState.Confirmed && x.State != TransactionSpendState.PendingBroadcastConfirmations)
+                    .Skip(pagination?.SkipItems ?? 0)
+                    .Take(pagination?.ItemsPerPage ?? int.MaxValue)
                     .ToList();
             }
         }
