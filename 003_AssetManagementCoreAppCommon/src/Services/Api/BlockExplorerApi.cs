@@ -68,12 +68,13 @@ namespace AssetManagement.Core.App.Common.Services.Api
         }
 
         /// <summary>
-        /// Returns the raw body without any JSON parsing or status check, so an error page would be
-        /// passed on to the caller as if it were hex.
+        /// Returns the raw body without any JSON parsing. An error status throws
+        /// HttpRequestException rather than passing the error body on as if it were hex.
         /// </summary>
         public async Task<string> GetTransactionHex(string transactionId)
         {
             var response = await _httpClient.PostAsJsonAsync("api/explorer/gettransactionhex", transactionId);
+            response.EnsureSuccessStatusCode();
             var result = await response.Content.ReadAsStringAsync();
             return result;
         }

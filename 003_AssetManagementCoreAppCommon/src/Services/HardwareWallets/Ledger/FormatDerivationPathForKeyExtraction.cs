@@ -52,9 +52,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Ledger
             {
                 throw new ArgumentNullException(nameof(signingKey));
             }
-            // The check reads Bip, not MessageSigningBip, so a key with a valid Bip passes even
-            // when its message-signing values are zero.
-            if (signingKey.Bip <= 0)
+            if (signingKey.MessageSigningBip <= 0)
             {
                 throw new Exception("Invalid BIP for signing key: " + signingKey.Id);
             }
