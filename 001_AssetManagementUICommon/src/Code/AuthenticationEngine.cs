@@ -221,14 +221,15 @@ namespace AssetManagement.UI.Common.Code
             var expirey = await GetTokenExpirey();
             var millisecondToExpirey = (expirey - DateTime.UtcNow).TotalMilliseconds;
             // Fires one minute before expiry, e.g. 15 minutes left gives 900000 - 60000 = 840000
-            // ms. The interval must be above zero, so this needs more than a minute left.
-            _refreshTokenTimer.Interval = millisecondToExpirey - 60000;
+            // ms. The interval must be above zero, so with a minute or less left it fires halfway
+            // to expiry, and at once if the token has already expired.
+            _refreshTokenTimer.Interval = millisecondToExpirey > 60000 ? millisecondToExpirey - 60000 : Math.Max(millisecondToExpirey / 2, 1);
             _refreshTokenTimer.Start();
         }
 
         /// <summary>
         /// Timer callback, run off the caller's flow; as async void, its exceptions reach no
-        /// caller. The flag stops overlapping runs.
+        /// caller, so they are caught here. The flag stops overlapping runs.
         /// </summary>
         private async void _checkIfTokenCanBeRefreshed(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -238,20 +239,31 @@ namespace AssetManagement.UI.Common.Code
                 // OnTokenAboutToExpire is expected to call.
                 stopRefreshTimer();
                 refreshTokenRunning = true;
-                if (!await IsTokenExpired())
+                try
                 {
-                    var tokenExpirey = await _authStateProvider.GetTokenExpirey();
-                    OnTokenAboutToExpire?.Invoke(this, new TokenAboutToExpireEventArgs(tokenExpirey));
+                    if (!await IsTokenExpired())
+                    {
+                        var tokenExpirey = await _authStateProvider.GetTokenExpirey();
+                        OnTokenAboutToExpire?.Invoke(this, new TokenAboutToExpireEventArgs(tokenExpirey));
+                    }
+                    else
+                    {
+                        // LogoutUser navigates to /login; the next navigation replaces it with the
+                        // session-expired page.
+                        await LogoutUser();
+                        _navigationManager.NavigateTo("/session-expired");
+                    }
                 }
-                else
+                catch (Exception)
                 {
-                    // LogoutUser navigates to /login; the next navigation replaces it with the
-                    // session-expired page.
-                    await LogoutUser();
-                    _navigationManager.NavigateTo("/session-expired");
+                    // No stored token to read, or the sign-out failed: the timer stays stopped
+                    // until the next login or refresh starts it, and a later API call without a
+                    // valid token is answered 401, which sends the user to log in.
                 }
-
-                refreshTokenRunning = false;
+                finally
+                {
+                    refreshTokenRunning = false;
+                }
             }
         }
     }

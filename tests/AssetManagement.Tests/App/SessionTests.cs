@@ -17,20 +17,22 @@ public class SessionTests : IDisposable
 {
     private readonly TestApp _app = new();
 
-    /// <summary>A token whose refresh timer fires about a second from now (a minute before it expires).</summary>
-    private void StoreTokenExpiringSoon()
+    /// <summary>A token whose refresh timer fires about two seconds from now (a minute before it expires), or halfway to expiry when it has a minute or less left.</summary>
+    private void StoreTokenExpiringSoon(int seconds = 62)
     {
         _app.Storage.Items["authToken"] = JsonSerializer.Serialize(TestData.Jwt(new Dictionary<string, object>
         {
-            ["exp"] = DateTimeOffset.UtcNow.AddSeconds(62).ToUnixTimeSeconds(), [ClaimTypes.Name] = "client@example.com", ["PublicId"] = 1001
+            ["exp"] = DateTimeOffset.UtcNow.AddSeconds(seconds).ToUnixTimeSeconds(), [ClaimTypes.Name] = "client@example.com", ["PublicId"] = 1001
         }));
         _app.Storage.Items["authRefreshToken"] = JsonSerializer.Serialize("refresh-1");
     }
 
-    [Fact]
-    public async Task A_minute_before_expiry_the_app_refreshes_the_token()
+    [Theory]
+    [InlineData(62)]
+    [InlineData(4)]
+    public async Task A_minute_before_expiry_the_app_refreshes_the_token(int secondsLeft)
     {
-        StoreTokenExpiringSoon();
+        StoreTokenExpiringSoon(secondsLeft);
         string fresh = TestData.ClientToken();
         _app.Server.On("/api/v2/authenticate/refresh-token", new LoginResultModel { Successful = true, Token = fresh, RefreshToken = "refresh-2" });
 
@@ -50,6 +52,21 @@ public class SessionTests : IDisposable
 
         await WaitUntil(() => _app.Get<NavigationManager>().Uri.EndsWith("/session-expired"));
         Assert.Empty(_app.Storage.Items);
+    }
+
+    [Fact]
+    public async Task A_timer_check_that_fails_does_not_stop_later_refreshes()
+    {
+        StoreTokenExpiringSoon();
+        await _app.Get<ClientApp>().Start();
+        _app.Storage.Items.Remove("authToken");
+        await Task.Delay(3000);
+        StoreTokenExpiringSoon();
+        _app.Server.On("/api/v2/authenticate/refresh-token", new LoginResultModel { Successful = true, Token = TestData.ClientToken(), RefreshToken = "refresh-2" });
+
+        await _app.Get<IAuthenticationEngine>().StartRefreshTimeForExistingToken();
+
+        await WaitUntil(() => _app.Storage.Items["authRefreshToken"] == "\"refresh-2\"");
     }
 
     [Fact]
