@@ -141,6 +141,7 @@ namespace AssetManagement.UI.Common
                     }
                     catch (Exception ex)
                     {
+                        objRef.Dispose();
                         Logger.LogError(ex.Message);
                         // The exception message is mapped to a known device error; an error type
                         // of None clears the list instead of adding an entry.
@@ -172,6 +173,7 @@ namespace AssetManagement.UI.Common
                     }
                     catch (Exception ex)
                     {
+                        objRef.Dispose();
                         Logger.LogError(ex.Message);
                         LedgerResponseModel ledgerResult = LedgerResponseHelper.HandleLedgerResponse(ex.Message);
 
@@ -296,8 +298,7 @@ namespace AssetManagement.UI.Common
                 {
                     Errors.Add(ledgerResult.ErrorType.GetEnumDescription());
                 }
-                // Returns without StateHasChanged, so errors added here show only when something
-                // else triggers a render.
+                StateHasChanged();
                 return;
             }
             StateHasChanged();

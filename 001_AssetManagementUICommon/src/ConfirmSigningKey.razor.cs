@@ -108,6 +108,7 @@ namespace AssetManagement.UI.Common
                     }
                     catch (Exception e)
                     {
+                        objRef.Dispose();
                         // Ledger failures come back as exceptions from the JS call. Only these two
                         // messages are turned into hints, and any other error propagates.
                         if (e.Message.Contains("Access denied to use Ledger device"))
@@ -149,6 +150,11 @@ namespace AssetManagement.UI.Common
             try
             {
                 response = JsonSerializer.Deserialize<TrezorGetPublicKeyResult>(data);
+                // A device error comes back with success false and the error text in the payload.
+                if (!response.success)
+                {
+                    throw new ApplicationException(response.payload.error);
+                }
                 NewKey.ExtendedPublicKey = response.payload.xpub;
                 // The new key keeps the name of the key it replaces.
                 NewKey.Name = CurrentKey.Name;
@@ -211,6 +217,7 @@ namespace AssetManagement.UI.Common
             catch (Exception x)
             {
                 Errors.Add("Error in hardware wallet api. Message:" + x.Message);
+                StateHasChanged();
                 return;
             }
 

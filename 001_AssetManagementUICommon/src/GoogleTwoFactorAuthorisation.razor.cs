@@ -198,6 +198,7 @@ public partial class GoogleTwoFactorAuthorisation
                         }
                         catch (Exception ex)
                         {
+                            objRef.Dispose();
                             Logger.LogError(ex.Message);
                             var trezorResult = TrezorResponseHelper.HandleConfirmAddressResponse(ex.Message);
 
@@ -240,6 +241,7 @@ public partial class GoogleTwoFactorAuthorisation
                         }
                         catch (Exception ex)
                         {
+                            objRef.Dispose();
                             Logger.LogError(ex.Message);
 
                             var ledgerResult = LedgerResponseHelper.HandleLedgerResponse(ex.Message);
@@ -260,8 +262,13 @@ public partial class GoogleTwoFactorAuthorisation
                     default:
                         // Only Trezor and Ledger keys can sign the PIN. Any other key source
                         // throws here after the change request has already been made.
+                        objRef.Dispose();
                         throw new NotSupportedException();
                 }
+            }
+            else
+            {
+                ErrorsResetTwoFactor.Add("Unable to start the two factor reset");
             }
         }
         else
@@ -393,6 +400,8 @@ public partial class GoogleTwoFactorAuthorisation
                 ErrorsResetTwoFactor.Add(ledgerResult.ErrorType.GetEnumDescription());
             }
         }
+
+        StateHasChanged();
     }
 
     private async Task FetchQrCodeAndStartEnabling()

@@ -34,7 +34,8 @@ namespace AssetManagement.UI.Common
         #region Properties
 
         /// <summary>
-        /// Created in ReadyToReset and disposed by whichever signing callback runs.
+        /// Created in ReadyToReset and disposed by whichever signing callback runs, or there when
+        /// the script call fails.
         /// </summary>
         private DotNetObjectReference<LoginComponent> objRef;
 
@@ -584,7 +585,7 @@ namespace AssetManagement.UI.Common
                             }
                             catch (Exception ex)
                             {
-
+                                objRef.Dispose();
                                 TrezorReponseModel trezorResult = TrezorResponseHelper.HandleConfirmAddressResponse(ex.Message);
                                 Logger.LogError(ex.Message);
                                 // A response mapped to None adds no message and clears the list
@@ -622,6 +623,7 @@ namespace AssetManagement.UI.Common
                             }
                             catch (Exception ex)
                             {
+                                objRef.Dispose();
                                 Logger.LogError(ex.Message);
                                 LedgerResponseModel ledgerResult = LedgerResponseHelper.HandleLedgerResponse(ex.Message);
                                 // A response mapped to None leaves the list empty.
@@ -648,8 +650,9 @@ namespace AssetManagement.UI.Common
             else
             {
                 // Keeps the dialog on the checklist view when the server refuses the reset
-                // request.
+                // request, and says so.
                 IsReadyToResetTwoFactorAuth = false;
+                ErrorsResetTwoFactor.Add("Unable to start the two factor reset");
             }
         }
 
@@ -861,7 +864,8 @@ namespace AssetManagement.UI.Common
                     else
                     {
                         // Only the three listed UserPortal values raise a notice; any other value
-                        // shows just the error.
+                        // shows just the error. The notice names the other portal: a client on
+                        // the adviser portal is sent to the client portal, and the reverse.
                         if (!result.IsCorrectPortal)
                         {
                             switch (UserPortal)
@@ -870,10 +874,10 @@ namespace AssetManagement.UI.Common
                                     ShowWrongPortalAdmin = true;
                                     break;
                                 case UserType.Advisor:
-                                    ShowWrongPortalAdviser = true;
+                                    ShowWrongPortalClient = true;
                                     break;
                                 case UserType.Client:
-                                    ShowWrongPortalClient = true;
+                                    ShowWrongPortalAdviser = true;
                                     break;
                             }
 

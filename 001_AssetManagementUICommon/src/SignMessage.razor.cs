@@ -69,7 +69,9 @@ namespace AssetManagement.UI.Common
         /// </summary>
         private async Task HandleSignMessage()
         {
-            // The JS side calls back through this reference, and the callback disposes it.
+            // The JS side calls back through this reference, and the callback disposes it. One
+            // left from an attempt whose script call threw is released here.
+            objRef?.Dispose();
             objRef = DotNetObjectReference.Create(this);
 
             string message = "Remove Two Factor";
@@ -134,6 +136,7 @@ namespace AssetManagement.UI.Common
             }
             catch (Exception e)
             {
+                Logger.LogError(e.Message);
             }
 
             // A method invoked from JS does not trigger a re-render by itself.

@@ -22,7 +22,7 @@ namespace AssetManagement.UI.Common
     /// and collects one signature per input in CoSignatures. ClientSigned decides whether the Sign
     /// or the Send button is offered.
     /// </summary>
-    public class SignTransactionDetails : ComponentBase
+    public class SignTransactionDetails : ComponentBase, IDisposable
     {
         [Parameter]
         public WalletModel Wallet { get; set; }
@@ -219,8 +219,9 @@ namespace AssetManagement.UI.Common
         private async Task HandleSignTransaction()
         {
             SignTransactionErrors.Clear();
-            // A new reference is made for each attempt. The scripts call back on it with the
-            // signing result.
+            // A new reference is made for each attempt, releasing the previous one. The scripts
+            // call back on it with the signing result.
+            objRef?.Dispose();
             objRef = DotNetObjectReference.Create(this);
 
             // We are not using any of the toolset provided by unchained.js over here.
@@ -308,6 +309,8 @@ namespace AssetManagement.UI.Common
                 }
             }
         }
+
+        public void Dispose() => objRef?.Dispose();
 
         /// <summary>
         /// Closes the modal by its element id. Signatures already collected stay in CoSignatures

@@ -59,8 +59,10 @@ public class LoginComponentTests : IDisposable
         TestApp.Button(cut, "Log In").Click();
 
         cut.WaitForAssertion(() => Assert.Contains("Please use the portal for your account", cut.Find(".alert-danger").TextContent));
-        Assert.Contains("Please login through client portal", cut.Markup);
-        Assert.Contains("http://client.test/", cut.Markup);
+        // The adviser on the client portal is sent to the adviser portal.
+        Assert.Contains("Please login through adviser portal", cut.Markup);
+        Assert.Contains("http://adviser.test/", cut.Markup);
+        Assert.DoesNotContain("Please login through client portal", cut.Markup);
     }
 
     [Fact]

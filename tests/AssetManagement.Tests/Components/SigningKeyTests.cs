@@ -101,6 +101,27 @@ public class SigningKeyTests : IDisposable
     }
 
     [Fact]
+    public async Task A_device_error_while_confirming_is_shown_and_sets_no_key()
+    {
+        IRenderedComponent<ConfirmSigningKey> Display(SigningKeySourceType source)
+        {
+            var cut = _app.Render<ConfirmSigningKey>(p => p.Add(x => x.CurrentKey, TestData.Key(3, SigningEntityType.Client))
+                .Add(x => x.NewKey, new SigningKeyModel { Id = 3, SigningKeySource = source, Bip = 48, FirstDerivation = 1, ThirdDerivation = 2 }).Add(x => x.Errors, new List<string>()));
+            TestApp.Button(cut, "Display On Device").Click();
+            return cut;
+        }
+
+        var trezor = Display(SigningKeySourceType.Trezor);
+        await trezor.InvokeAsync(() => trezor.Instance.TrezorGetPublicKeyCallback("{\"success\":false,\"payload\":{\"error\":\"Permissions not granted\"}}"));
+        Assert.Contains("Access denied", trezor.Find(".alert-danger").TextContent);
+        Assert.Null(trezor.Instance.NewKey.ExtendedPublicKey);
+
+        var ledger = Display(SigningKeySourceType.Ledger);
+        await ledger.InvokeAsync(() => ledger.Instance.LedgerGetXpubCallback("{\"success\":false}"));
+        Assert.Contains("LedgerGetPublicKey failure", ledger.Find(".alert-danger").TextContent);
+    }
+
+    [Fact]
     public void Key_slots_show_not_set_not_confirmed_and_confirmed()
     {
         var key = TestData.Key(3, SigningEntityType.Client);
