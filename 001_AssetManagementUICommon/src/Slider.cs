@@ -22,7 +22,10 @@ public class Slider : ComponentBase
     public decimal Step { get; set; }
 
     private decimal _value;
-    private decimal ScalingFactor;
+
+    // The value's place between Min and Max as a percentage, read at each render so a later Min
+    // or Max counts. For example, value 25 with Min 0 and Max 50 gives 50; an empty range gives 0.
+    private decimal ScalingFactor => Max > Min ? (BindingValue - Min) / (Max - Min) * 100 : 0;
 
     [Parameter]
     public decimal BindingValue
@@ -34,9 +37,6 @@ public class Slider : ComponentBase
             // BindingValueChanged again.
             if (_value == value) return;
             _value = value;
-            // A percentage of Max, measured from zero rather than from Min. For example, value 25
-            // with Max 50 gives 50. A Max of 0 throws DivideByZeroException.
-            ScalingFactor = ((value / Max) * 100);
             BindingValueChanged.InvokeAsync(value);
         }
     }

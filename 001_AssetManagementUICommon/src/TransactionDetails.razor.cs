@@ -1,4 +1,6 @@
+using AssetManagement.Core.App.Common.Interfaces.Api;
 using AssetManagement.Core.Common.Services.Utilities;
+using AssetManagement.Core.Models.Blockchain;
 using AssetManagement.Core.Models.SigningKeys;
 using AssetManagement.Core.Models.Transactions;
 using Microsoft.AspNetCore.Components;
@@ -20,11 +22,14 @@ namespace AssetManagement.UI.Common
         [Parameter]
         public SigningKeyModel SigningKey { get; set; }
 
+        [Inject]
+        private IGetCurrentNetwork CurrentNetwork { get; set; }
+
         /// <summary>
-        /// The path always points at the testnet explorer. A null OnchainId yields the bare prefix,
-        /// but the link is only rendered when the id is non-null.
+        /// MainNet gets the main explorer path and every other network the testnet one. A null
+        /// OnchainId yields the bare prefix, but the link is only rendered when the id is non-null.
         /// </summary>
-        public string BlockstreamUrl => @"https://blockstream.info/testnet/tx/" + Transaction.OnchainId;
+        public string BlockstreamUrl => (CurrentNetwork.GetNetwork() == BitcoinNetwork.MainNet ? @"https://blockstream.info/tx/" : @"https://blockstream.info/testnet/tx/") + Transaction.OnchainId;
 
         /// <summary>
         /// Sequence numbers are literals tied to their place in the source and rise in source

@@ -84,8 +84,9 @@ namespace AssetManagement.UI.Common
 
         private async Task SendBackup()
         {
-            // Both branches show "Sending...", then a done label, then the idle label. Each
-            // explicit StateHasChanged makes that text visible while the handler is still running.
+            // Both branches show "Sending...", then a sent or not-sent label, then the idle label.
+            // Each explicit StateHasChanged makes that text visible while the handler is still
+            // running.
             if(!IsElectrum)
             {
                 EmailBackupButtonText = "Sending...";
@@ -96,11 +97,12 @@ namespace AssetManagement.UI.Common
                 // Each label is held for about one second. After the API call returns, the button
                 // takes roughly two seconds to get back to its idle text.
                 await Task.Delay(1000);
-                EmailBackupButtonText = "Backup Sent";
+                EmailBackupButtonText = result.Succeeded ? "Backup Sent" : "Backup Not Sent";
                 StateHasChanged();
                 await Task.Delay(1000);
 
-                EmailBackupButtonText = "Send Email Backup";
+                // The idle label follows the toggle as it is now, which may have moved meanwhile.
+                EmailBackupButtonText = IsElectrum ? "Send Electrum Instructions" : "Send Email Backup";
                 StateHasChanged();
             }
             else
@@ -111,11 +113,11 @@ namespace AssetManagement.UI.Common
                 APIActionResponse result = await EmailApi.SendClientElectrum(Wallet);
 
                 await Task.Delay(1000);
-                EmailBackupButtonText = "Instructions Sent";
+                EmailBackupButtonText = result.Succeeded ? "Instructions Sent" : "Instructions Not Sent";
                 StateHasChanged();
                 await Task.Delay(1000);
 
-                EmailBackupButtonText = "Send Electrum Instructions";
+                EmailBackupButtonText = IsElectrum ? "Send Electrum Instructions" : "Send Email Backup";
                 StateHasChanged();
             }
         }

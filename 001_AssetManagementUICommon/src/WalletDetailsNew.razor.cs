@@ -42,24 +42,28 @@ public class WalletDetailsComponentNew : ComponentBase
         __builder.AddAttribute(5, "class", "page-component-flex-row");
 
         // Each key goes to a child component together with the current toggle state. Flipping the
-        // switch therefore re-renders all three keys in the other format.
-        __builder.OpenComponent<WalletDetailsKeyDetails>(6);
-        __builder.AddAttribute(7, "Key", Wallet.SystemKey.SigningKey);
-        __builder.AddAttribute(8, "ShowElectrumXpubs", showElectrumXpubs);
-        __builder.CloseComponent();
-        __builder.AddMarkupContent(9, "\r\n\r\n            ");
+        // switch therefore re-renders all three keys in the other format. Until the wallet has
+        // loaded there are no keys to show.
+        if (Wallet != null)
+        {
+            __builder.OpenComponent<WalletDetailsKeyDetails>(6);
+            __builder.AddAttribute(7, "Key", Wallet.SystemKey.SigningKey);
+            __builder.AddAttribute(8, "ShowElectrumXpubs", showElectrumXpubs);
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(9, "\r\n\r\n            ");
 
-        __builder.OpenComponent<WalletDetailsKeyDetails>(10);
-        __builder.AddAttribute(11, "Key", Wallet.AdvisorKey.SigningKey);
-        __builder.AddAttribute(12, "ShowElectrumXpubs", showElectrumXpubs);
-        __builder.CloseComponent();
-        __builder.AddMarkupContent(13, "\r\n\r\n            ");
+            __builder.OpenComponent<WalletDetailsKeyDetails>(10);
+            __builder.AddAttribute(11, "Key", Wallet.AdvisorKey.SigningKey);
+            __builder.AddAttribute(12, "ShowElectrumXpubs", showElectrumXpubs);
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(13, "\r\n\r\n            ");
 
-        __builder.OpenComponent<WalletDetailsKeyDetails>(14);
-        __builder.AddAttribute(15, "Key", Wallet.ClientKey.SigningKey);
-        __builder.AddAttribute(16, "ShowElectrumXpubs", showElectrumXpubs);
-        __builder.CloseComponent();
-        __builder.AddMarkupContent(17, "\r\n\r\n            ");
+            __builder.OpenComponent<WalletDetailsKeyDetails>(14);
+            __builder.AddAttribute(15, "Key", Wallet.ClientKey.SigningKey);
+            __builder.AddAttribute(16, "ShowElectrumXpubs", showElectrumXpubs);
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(17, "\r\n\r\n            ");
+        }
 
         __builder.OpenElement(18, "form");
         __builder.AddAttribute(19, "class", "form-galmeno color-scheme-primary");

@@ -157,9 +157,9 @@ namespace AssetManagement.UI.Common.Code
 
                 await hubConnection.StartAsync();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                _logger.LogInformation("Failed to load and connect SignalR Hubs");
+                _logger.LogError(ex, "Failed to load and connect SignalR Hubs");
             }
         }
 

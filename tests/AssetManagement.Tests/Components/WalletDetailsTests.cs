@@ -30,6 +30,17 @@ public class WalletDetailsTests : IDisposable
     }
 
     [Fact]
+    public void A_refused_backup_reads_not_sent()
+    {
+        _app.Server.On("/api/wallet/send-backup-wallet-details-client", new APIActionResponse(false, new() { "No e-mail address" }));
+        var cut = _app.Render<WalletDetailsContainer>(p => p.Add(x => x.Wallet, TestData.Wallet()));
+
+        cut.Find("button[aria-label]").Click();
+
+        cut.WaitForAssertion(() => Assert.Equal("Backup Not Sent", Label(cut)), TimeSpan.FromSeconds(3));
+    }
+
+    [Fact]
     public void The_electrum_switch_shows_the_multisig_keys_and_sends_the_electrum_instructions()
     {
         _app.Server.On("/api/wallet/send-electrum-details-client", new APIActionResponse(true, new()));
@@ -67,6 +78,11 @@ public class WalletDetailsTests : IDisposable
         slider.Find("input[type=range]").Change("25");
         Assert.Equal(new[] { 25m }, values);
         Assert.Equal("25", slider.Find("label").GetAttribute("data-value"));
+        // A value given before Max fills to its place once Max is known.
+        var early = _app.Render<Slider>(p => p.Add(x => x.BindingValue, 25m).Add(x => x.Min, 0).Add(x => x.Max, 50));
+        Assert.Contains("rgb(255, 171, 0) 50.0%", early.Find("input").GetAttribute("style"));
+        // Before the wallet has loaded the details show without keys.
+        Assert.Contains("Wallet Details", _app.Render<WalletDetailsContainer>().Markup);
 
         var wallet = TestData.Wallet();
         var legacy = _app.Render<WalletDetailsComponent>(p => p.Add(x => x.Wallet, wallet));
