@@ -21,118 +21,118 @@ namespace AssetManagement.UI.Common
         /// Sequence numbers must stay unique and rising within this method, because the renderer
         /// diffs frames by sequence. Inserting markup means renumbering the entries that follow.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "class", "confirm-new-wallet-galmeno");
-            __builder.AddMarkupContent(2, "<div class=\"page-component-content-header\"><h2 class=\"text-h5-galmeno\">Wallet Details</h2></div>\r\n    ");
-            __builder.OpenElement(3, "div");
-            __builder.AddAttribute(4, "class", "page-component-content-wrapper");
-            __builder.OpenElement(5, "div");
-            __builder.AddAttribute(6, "class", "page-component-flex");
-            __builder.OpenElement(7, "div");
-            __builder.AddAttribute(8, "class", "page-component-flex-row");
-            __builder.OpenElement(9, "div");
-            __builder.AddAttribute(10, "class", "page-component-flex-entry");
-            __builder.AddMarkupContent(11, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            GalmeNo Xpub\r\n                        </span></div>\r\n                    ");
-            __builder.OpenElement(12, "div");
-            __builder.AddAttribute(13, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
-            __builder.OpenElement(14, "span");
-            __builder.AddAttribute(15, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "confirm-new-wallet-galmeno");
+            builder.AddMarkupContent(2, "<div class=\"page-component-content-header\"><h2 class=\"text-h5-galmeno\">Wallet Details</h2></div>\r\n    ");
+            builder.OpenElement(3, "div");
+            builder.AddAttribute(4, "class", "page-component-content-wrapper");
+            builder.OpenElement(5, "div");
+            builder.AddAttribute(6, "class", "page-component-flex");
+            builder.OpenElement(7, "div");
+            builder.AddAttribute(8, "class", "page-component-flex-row");
+            builder.OpenElement(9, "div");
+            builder.AddAttribute(10, "class", "page-component-flex-entry");
+            builder.AddMarkupContent(11, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            GalmeNo Xpub\r\n                        </span></div>\r\n                    ");
+            builder.OpenElement(12, "div");
+            builder.AddAttribute(13, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
+            builder.OpenElement(14, "span");
+            builder.AddAttribute(15, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
             // Width is capped at 768px with overflow hidden, so a long value is clipped instead of
             // wrapping.
-            __builder.AddContent(16, this.Wallet.SystemKey.SigningKey.ExtenedPubKeyShortened);
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(17, "\r\n                    ");
-            __builder.OpenElement(18, "div");
-            __builder.AddAttribute(19, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
-            __builder.OpenElement(20, "span");
-            __builder.AddAttribute(21, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
+            builder.AddContent(16, this.Wallet.SystemKey.SigningKey.ExtenedPubKeyShortened);
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(17, "\r\n                    ");
+            builder.OpenElement(18, "div");
+            builder.AddAttribute(19, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
+            builder.OpenElement(20, "span");
+            builder.AddAttribute(21, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
             // The path is assembled from the literal "m ", then each of the four levels followed
             // by an apostrophe. For Bip 48 and levels 0, 0, 2 the text reads "m 48' 0' 0' 2'". The
             // levels are separated by spaces, not slashes.
-            __builder.AddMarkupContent(22, "\r\n                            Derivation: m ");
+            builder.AddMarkupContent(22, "\r\n                            Derivation: m ");
             // AddContent passes the value to the text node as given. A null level renders as empty
             // text, leaving just the apostrophe.
-            __builder.AddContent(23, this.Wallet.SystemKey.SigningKey.Bip);
-            __builder.AddContent(24, "\' ");
-            __builder.AddContent(25, this.Wallet.SystemKey.SigningKey.FirstDerivation);
-            __builder.AddContent(26, "\' ");
-            __builder.AddContent(27, this.Wallet.SystemKey.SigningKey.SecondDerivation);
-            __builder.AddContent(28, "\' ");
-            __builder.AddContent(29, this.Wallet.SystemKey.SigningKey.ThirdDerivation);
-            __builder.AddMarkupContent(30, "\'\r\n                        ");
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(31, "\r\n                ");
-            __builder.OpenElement(32, "div");
-            __builder.AddAttribute(33, "class", "page-component-flex-entry");
+            builder.AddContent(23, this.Wallet.SystemKey.SigningKey.Bip);
+            builder.AddContent(24, "\' ");
+            builder.AddContent(25, this.Wallet.SystemKey.SigningKey.FirstDerivation);
+            builder.AddContent(26, "\' ");
+            builder.AddContent(27, this.Wallet.SystemKey.SigningKey.SecondDerivation);
+            builder.AddContent(28, "\' ");
+            builder.AddContent(29, this.Wallet.SystemKey.SigningKey.ThirdDerivation);
+            builder.AddMarkupContent(30, "\'\r\n                        ");
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(31, "\r\n                ");
+            builder.OpenElement(32, "div");
+            builder.AddAttribute(33, "class", "page-component-flex-entry");
             // The advisor block copies the service block except for its header and source key.
             // Styling changes must be made in all three blocks.
-            __builder.AddMarkupContent(34, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            Advisor Xpub\r\n                        </span></div>\r\n                    ");
-            __builder.OpenElement(35, "div");
-            __builder.AddAttribute(36, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
-            __builder.OpenElement(37, "span");
-            __builder.AddAttribute(38, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
-            __builder.AddContent(39, this.Wallet.AdvisorKey.SigningKey.ExtenedPubKeyShortened);
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(40, "\r\n                    ");
-            __builder.OpenElement(41, "div");
-            __builder.AddAttribute(42, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
-            __builder.OpenElement(43, "span");
-            __builder.AddAttribute(44, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
-            __builder.AddMarkupContent(45, "\r\n                            Derivation: m ");
-            __builder.AddContent(46, this.Wallet.AdvisorKey.SigningKey.Bip);
-            __builder.AddContent(47, "\' ");
-            __builder.AddContent(48, this.Wallet.AdvisorKey.SigningKey.FirstDerivation);
-            __builder.AddContent(49, "\' ");
-            __builder.AddContent(50, this.Wallet.AdvisorKey.SigningKey.SecondDerivation);
-            __builder.AddContent(51, "\' ");
-            __builder.AddContent(52, this.Wallet.AdvisorKey.SigningKey.ThirdDerivation);
-            __builder.AddMarkupContent(53, "\'\r\n                        ");
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(54, "\r\n                ");
-            __builder.OpenElement(55, "div");
-            __builder.AddAttribute(56, "class", "page-component-flex-entry");
+            builder.AddMarkupContent(34, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            Advisor Xpub\r\n                        </span></div>\r\n                    ");
+            builder.OpenElement(35, "div");
+            builder.AddAttribute(36, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
+            builder.OpenElement(37, "span");
+            builder.AddAttribute(38, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
+            builder.AddContent(39, this.Wallet.AdvisorKey.SigningKey.ExtenedPubKeyShortened);
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(40, "\r\n                    ");
+            builder.OpenElement(41, "div");
+            builder.AddAttribute(42, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
+            builder.OpenElement(43, "span");
+            builder.AddAttribute(44, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
+            builder.AddMarkupContent(45, "\r\n                            Derivation: m ");
+            builder.AddContent(46, this.Wallet.AdvisorKey.SigningKey.Bip);
+            builder.AddContent(47, "\' ");
+            builder.AddContent(48, this.Wallet.AdvisorKey.SigningKey.FirstDerivation);
+            builder.AddContent(49, "\' ");
+            builder.AddContent(50, this.Wallet.AdvisorKey.SigningKey.SecondDerivation);
+            builder.AddContent(51, "\' ");
+            builder.AddContent(52, this.Wallet.AdvisorKey.SigningKey.ThirdDerivation);
+            builder.AddMarkupContent(53, "\'\r\n                        ");
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(54, "\r\n                ");
+            builder.OpenElement(55, "div");
+            builder.AddAttribute(56, "class", "page-component-flex-entry");
             // The client block is the last of the three. Sequence numbers continue from the
             // advisor block.
-            __builder.AddMarkupContent(57, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            Client Xpub\r\n                        </span></div>\r\n                    ");
-            __builder.OpenElement(58, "div");
-            __builder.AddAttribute(59, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
-            __builder.OpenElement(60, "span");
-            __builder.AddAttribute(61, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
-            __builder.AddContent(62, this.Wallet.ClientKey.SigningKey.ExtenedPubKeyShortened);
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(63, "\r\n                    ");
-            __builder.OpenElement(64, "div");
-            __builder.AddAttribute(65, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
-            __builder.OpenElement(66, "span");
-            __builder.AddAttribute(67, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
-            __builder.AddMarkupContent(68, "\r\n                            Derivation: m ");
-            __builder.AddContent(69, this.Wallet.ClientKey.SigningKey.Bip);
-            __builder.AddContent(70, "\' ");
-            __builder.AddContent(71, this.Wallet.ClientKey.SigningKey.FirstDerivation);
-            __builder.AddContent(72, "\' ");
-            __builder.AddContent(73, this.Wallet.ClientKey.SigningKey.SecondDerivation);
-            __builder.AddContent(74, "\' ");
-            __builder.AddContent(75, this.Wallet.ClientKey.SigningKey.ThirdDerivation);
-            __builder.AddMarkupContent(76, "\'\r\n                        ");
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.AddMarkupContent(57, "<div class=\"page-component-flex-entry-cell page-component-flex-entry-cell-header\"><span style=\"color: var(--color-primary-500); display: block; font-family: var(--font-family-semibold-galmeno); font-size: var(--font-size-body-small-galmeno);\">\r\n                            Client Xpub\r\n                        </span></div>\r\n                    ");
+            builder.OpenElement(58, "div");
+            builder.AddAttribute(59, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-primary");
+            builder.OpenElement(60, "span");
+            builder.AddAttribute(61, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno); inline-size: 768px; overflow: hidden;");
+            builder.AddContent(62, this.Wallet.ClientKey.SigningKey.ExtenedPubKeyShortened);
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(63, "\r\n                    ");
+            builder.OpenElement(64, "div");
+            builder.AddAttribute(65, "class", "page-component-flex-entry-cell page-component-flex-entry-cell-secondary");
+            builder.OpenElement(66, "span");
+            builder.AddAttribute(67, "style", "font-family: var(--font-family-regular-galmeno); font-size: var(--font-size-body-small-galmeno);");
+            builder.AddMarkupContent(68, "\r\n                            Derivation: m ");
+            builder.AddContent(69, this.Wallet.ClientKey.SigningKey.Bip);
+            builder.AddContent(70, "\' ");
+            builder.AddContent(71, this.Wallet.ClientKey.SigningKey.FirstDerivation);
+            builder.AddContent(72, "\' ");
+            builder.AddContent(73, this.Wallet.ClientKey.SigningKey.SecondDerivation);
+            builder.AddContent(74, "\' ");
+            builder.AddContent(75, this.Wallet.ClientKey.SigningKey.ThirdDerivation);
+            builder.AddMarkupContent(76, "\'\r\n                        ");
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
             // The trailing line break sits inside the row, before the four nested divs opened at
             // the start are closed.
-            __builder.AddMarkupContent(77, "\r\n                <br>");
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.AddMarkupContent(77, "\r\n                <br>");
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
         }
     }
 }

@@ -32,59 +32,59 @@ public class WalletDetailsComponentNew : ComponentBase
     /// </summary>
     private bool showElectrumXpubs { get; set; } = false;
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "class", "page-component-content-wrapper");
-        __builder.OpenElement(2, "div");
-        __builder.AddAttribute(3, "class", "page-component-flex");
-        __builder.OpenElement(4, "div");
-        __builder.AddAttribute(5, "class", "page-component-flex-row");
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "page-component-content-wrapper");
+        builder.OpenElement(2, "div");
+        builder.AddAttribute(3, "class", "page-component-flex");
+        builder.OpenElement(4, "div");
+        builder.AddAttribute(5, "class", "page-component-flex-row");
 
         // Each key goes to a child component together with the current toggle state. Flipping the
         // switch therefore re-renders all three keys in the other format. Until the wallet has
         // loaded there are no keys to show.
         if (Wallet != null)
         {
-            __builder.OpenComponent<WalletDetailsKeyDetails>(6);
-            __builder.AddAttribute(7, "Key", Wallet.SystemKey.SigningKey);
-            __builder.AddAttribute(8, "ShowElectrumXpubs", showElectrumXpubs);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(9, "\r\n\r\n            ");
+            builder.OpenComponent<WalletDetailsKeyDetails>(6);
+            builder.AddAttribute(7, "Key", Wallet.SystemKey.SigningKey);
+            builder.AddAttribute(8, "ShowElectrumXpubs", showElectrumXpubs);
+            builder.CloseComponent();
+            builder.AddMarkupContent(9, "\r\n\r\n            ");
 
-            __builder.OpenComponent<WalletDetailsKeyDetails>(10);
-            __builder.AddAttribute(11, "Key", Wallet.AdvisorKey.SigningKey);
-            __builder.AddAttribute(12, "ShowElectrumXpubs", showElectrumXpubs);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(13, "\r\n\r\n            ");
+            builder.OpenComponent<WalletDetailsKeyDetails>(10);
+            builder.AddAttribute(11, "Key", Wallet.AdvisorKey.SigningKey);
+            builder.AddAttribute(12, "ShowElectrumXpubs", showElectrumXpubs);
+            builder.CloseComponent();
+            builder.AddMarkupContent(13, "\r\n\r\n            ");
 
-            __builder.OpenComponent<WalletDetailsKeyDetails>(14);
-            __builder.AddAttribute(15, "Key", Wallet.ClientKey.SigningKey);
-            __builder.AddAttribute(16, "ShowElectrumXpubs", showElectrumXpubs);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(17, "\r\n\r\n            ");
+            builder.OpenComponent<WalletDetailsKeyDetails>(14);
+            builder.AddAttribute(15, "Key", Wallet.ClientKey.SigningKey);
+            builder.AddAttribute(16, "ShowElectrumXpubs", showElectrumXpubs);
+            builder.CloseComponent();
+            builder.AddMarkupContent(17, "\r\n\r\n            ");
         }
 
-        __builder.OpenElement(18, "form");
-        __builder.AddAttribute(19, "class", "form-galmeno color-scheme-primary");
-        __builder.OpenElement(20, "label");
-        __builder.AddAttribute(21, "class", "switch");
-        __builder.OpenElement(22, "input");
-        __builder.AddAttribute(23, "type", "checkbox");
-        __builder.AddAttribute(24, "name", "switch-example");
-        __builder.AddAttribute(25, "value", "");
+        builder.OpenElement(18, "form");
+        builder.AddAttribute(19, "class", "form-galmeno color-scheme-primary");
+        builder.OpenElement(20, "label");
+        builder.AddAttribute(21, "class", "switch");
+        builder.OpenElement(22, "input");
+        builder.AddAttribute(23, "type", "checkbox");
+        builder.AddAttribute(24, "name", "switch-example");
+        builder.AddAttribute(25, "value", "");
         // Holds "checked" only while the switch is on. The input is re-rendered with or without
         // it, keeping the box in step with showElectrumXpubs.
-        __builder.AddMultipleAttributes(26, attributes);
-        __builder.AddAttribute(27, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleXpubs));
-        __builder.CloseElement();
-        __builder.AddMarkupContent(28, "\r\n                    <span class=\"toggle-switch-track\"></span> Show Electrum Xpubs\r\n                ");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddMultipleAttributes(26, attributes);
+        builder.AddAttribute(27, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleXpubs));
+        builder.CloseElement();
+        builder.AddMarkupContent(28, "\r\n                    <span class=\"toggle-switch-track\"></span> Show Electrum Xpubs\r\n                ");
+        builder.CloseElement();
+        builder.CloseElement();
 
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
     }
 
     /// <summary>
