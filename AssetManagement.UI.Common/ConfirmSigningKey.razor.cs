@@ -196,9 +196,7 @@ namespace AssetManagement.UI.Common
         {
             objRef.Dispose();
 
-            LedgerGetPublicKeyResult result = new LedgerGetPublicKeyResult();
-
-            result = System.Text.Json.JsonSerializer.Deserialize<LedgerGetPublicKeyResult>(jsonResult);
+            LedgerGetPublicKeyResult result = System.Text.Json.JsonSerializer.Deserialize<LedgerGetPublicKeyResult>(jsonResult);
 
             try
             {

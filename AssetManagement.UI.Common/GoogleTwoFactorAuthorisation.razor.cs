@@ -235,9 +235,8 @@ public partial class GoogleTwoFactorAuthorisation
 
                         try
                         {
-                            var ledgerSignMessageResult =
-                                await JS.InvokeAsync<LedgerGetPublicKeyResult>("LedgerSignMessageJS", objRef,
-                                    JsonSerializer.Serialize(ledgerSignMessageRequest));
+                            await JS.InvokeAsync<LedgerGetPublicKeyResult>("LedgerSignMessageJS", objRef,
+                                JsonSerializer.Serialize(ledgerSignMessageRequest));
                         }
                         catch (Exception ex)
                         {
@@ -313,7 +312,7 @@ public partial class GoogleTwoFactorAuthorisation
     private DotNetObjectReference<GoogleTwoFactorAuthorisation> objRef;
 
     [JSInvokable("TrezorSignMessageCallback")]
-    public async Task TrezorGetPublicKeyCallback(string data)
+    public async Task TrezorSignMessageCallback(string data)
     {
         objRef.Dispose();
         TrezorSignMessageRoot result = new TrezorSignMessageRoot();

@@ -411,7 +411,7 @@ namespace AssetManagement.UI.Common
                 builder.OpenComponent<ButtonSpinner>(27);
                 // The lambda fixes the source type per button. Both buttons stay disabled until
                 // the ready checkbox is ticked.
-                builder.AddAttribute(28, "ParentMethod", EventCallback.Factory.Create(this, new Func<Task>(() => ReadyToReset(SigningKeySourceType.Trezor))));
+                builder.AddAttribute(28, "ParentMethod", EventCallback.Factory.Create(this, () => ReadyToReset(SigningKeySourceType.Trezor)));
                 builder.AddAttribute(29, "Text", "Use Trezor");
                 builder.AddAttribute(30, "Disabled", !ReadyToProceed);
                 builder.CloseComponent();
@@ -419,7 +419,7 @@ namespace AssetManagement.UI.Common
                 builder.OpenElement(31, "div");
                 builder.AddAttribute(32, "class", "col-md-6");
                 builder.OpenComponent<ButtonSpinner>(33);
-                builder.AddAttribute(34, "ParentMethod", EventCallback.Factory.Create(this, new Func<Task>(() => ReadyToReset(SigningKeySourceType.Ledger))));
+                builder.AddAttribute(34, "ParentMethod", EventCallback.Factory.Create(this, () => ReadyToReset(SigningKeySourceType.Ledger)));
                 builder.AddAttribute(35, "Text", "Use Ledger");
                 builder.AddAttribute(36, "Disabled", !ReadyToProceed);
                 builder.CloseComponent();
@@ -619,7 +619,7 @@ namespace AssetManagement.UI.Common
                             {
                                 // The signature is delivered through LedgerSignMessageCallback,
                                 // which sets the signature and moves on to the QR step.
-                                var ledgerKeyResponse = await JS.InvokeAsync<LedgerGetPublicKeyResult>("LedgerSignMessageJS", objRef, JsonSerializer.Serialize(signMessageRequest));
+                                await JS.InvokeAsync<LedgerGetPublicKeyResult>("LedgerSignMessageJS", objRef, JsonSerializer.Serialize(signMessageRequest));
                             }
                             catch (Exception ex)
                             {
@@ -687,7 +687,7 @@ namespace AssetManagement.UI.Common
         /// method is harmless, but changing the string breaks the device script's callback.
         /// </summary>
         [JSInvokable("TrezorSignMessageCallback")]
-        public async Task TrezorGetPublicKeyCallback(string data)
+        public async Task TrezorSignMessageCallback(string data)
         {
             // Releases the reference created in ReadyToReset for this signing round. Another
             // attempt creates a fresh one, so each round's callback disposes its own reference.

@@ -115,7 +115,7 @@ namespace AssetManagement.UI.Common
         /// string breaks the JS callback.
         /// </summary>
         [JSInvokable("TrezorSignMessageCallback")]
-        public async Task TrezorGetPublicKeyCallback(string data)
+        public async Task TrezorSignMessageCallback(string data)
         {
             // The reference is released first, whatever the outcome of the payload.
             objRef?.Dispose();

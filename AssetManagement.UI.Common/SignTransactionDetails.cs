@@ -334,8 +334,7 @@ namespace AssetManagement.UI.Common
             try
             {
                 // Construct model from serialized signature object.
-                var signatureObj = new TrezorSignTransactionResponseRoot();
-                signatureObj = JsonSerializer.Deserialize<TrezorSignTransactionResponseRoot>(data);
+                var signatureObj = JsonSerializer.Deserialize<TrezorSignTransactionResponseRoot>(data);
                 txHex = signatureObj.payload.serializedTx;
 
                 // Only update Signatures model if succeeded

@@ -11,8 +11,7 @@ namespace AssetManagement.UI.Common
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // For a bool, comparing with true is the same as testing the value directly.
-            if (IsTestnet == true)
+            if (IsTestnet)
             {
                 builder.AddMarkupContent(0, "<div class=\"container\"><div class=\"row\"><div class=\"col-md-12\" style=\"display: flex; justify-content: center;\"><div style=\"color: #ffc30f;display: flex; justify-content: center;padding-bottom: 10px;\" class=\"material-text-style-item-name media-material-typography-scale-item-cell text-h6-galmeno text-h6-galmeno-fluid\" data-id=\"h6-fluid\">TESTNET - ONLY USE TEST BTC</div></div></div></div>");
             }

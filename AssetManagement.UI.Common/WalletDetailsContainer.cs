@@ -49,7 +49,7 @@ namespace AssetManagement.UI.Common
             builder.AddAttribute(11, "type", "button");
             // The click always runs SendBackup. The email that goes out depends on IsElectrum at
             // the moment of the click.
-            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(SendBackup)));
+            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, SendBackup));
             builder.AddAttribute(13, "class", ActionButtonClass);
             builder.OpenElement(14, "svg");
             builder.AddAttribute(15, "class", "icon-fab");
@@ -75,7 +75,7 @@ namespace AssetManagement.UI.Common
             builder.AddAttribute(27, "Wallet", Wallet);
             // The child reports the Electrum toggle here, which switches both the button label and
             // the email sent.
-            builder.AddAttribute(28, "IsElectrumButton", EventCallback.Factory.Create<bool>(this, new Func<bool, Task>(ToggleUpdate)));
+            builder.AddAttribute(28, "IsElectrumButton", EventCallback.Factory.Create<bool>(this, ToggleUpdate));
             builder.CloseComponent();
             builder.CloseElement();
 

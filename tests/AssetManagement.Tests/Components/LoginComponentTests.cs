@@ -113,7 +113,7 @@ public class LoginComponentTests : IDisposable
         var request = JsonSerializer.Deserialize<TrezorSignMessageRequest>((string)_app.JSInterop.VerifyInvoke("signTrezorMessage").Arguments[1]);
         Assert.Equal(("test", "482913"), (request.coin, request.message));
         Assert.Equal("[2147483696,2147483649,2147483648,2147483650,0,0]", JsonSerializer.Serialize(request.path));
-        await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\",\"address\":\"a\"}}"));
+        await cut.InvokeAsync(() => cut.Instance.TrezorSignMessageCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\",\"address\":\"a\"}}"));
         cut.WaitForAssertion(() => Assert.Equal("otpauth://totp/x?secret=NEWSECRET", _app.JSInterop.VerifyInvoke("setQrCodeValue").Arguments[0]));
         cut.Find("#twoFactorPin").Input("111222");
         TestApp.Button(cut, "Submit").Click();

@@ -71,7 +71,7 @@ public class TwoFactorSettingsTests : IDisposable
         var request = JsonSerializer.Deserialize<TrezorSignMessageRequest>((string)_app.JSInterop.VerifyInvoke("signTrezorMessage").Arguments[1]);
         // The coin follows the key's first derivation: 1 is the test network.
         Assert.Equal(("test", "777111"), (request.coin, request.message));
-        await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
+        await cut.InvokeAsync(() => cut.Instance.TrezorSignMessageCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
         cut.WaitForAssertion(() => _app.JSInterop.VerifyInvoke("setQrCodeValue"));
         cut.Find("#twoFactorPin").Input("999999");
         TestApp.Button(cut, "Submit").Click();
@@ -80,7 +80,7 @@ public class TwoFactorSettingsTests : IDisposable
 
         cut.Find("input[name=confirm-ready]").Change(true);
         TestApp.Button(cut, "Change 2FA").Click();
-        await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
+        await cut.InvokeAsync(() => cut.Instance.TrezorSignMessageCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\"}}"));
         cut.Find("#twoFactorPin").Input("123456");
         TestApp.Button(cut, "Submit").Click();
 
@@ -120,7 +120,7 @@ public class TwoFactorSettingsTests : IDisposable
         var request = JsonSerializer.Deserialize<TrezorSignMessageRequest>((string)_app.JSInterop.VerifyInvoke("signTrezorMessage").Arguments[1]);
         Assert.Equal(("btc", "Remove Two Factor"), (request.coin, request.message));
         Assert.Equal("[2147483692,2147483649,2147483648,0,0]", JsonSerializer.Serialize(request.path));
-        await cut.InvokeAsync(() => cut.Instance.TrezorGetPublicKeyCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\",\"address\":\"1abc\"}}"));
+        await cut.InvokeAsync(() => cut.Instance.TrezorSignMessageCallback("{\"success\":true,\"payload\":{\"signature\":\"SIG\",\"address\":\"1abc\"}}"));
         Assert.Equal("SIG", signature);
     }
 
