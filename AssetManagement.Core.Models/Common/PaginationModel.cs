@@ -29,16 +29,14 @@ namespace AssetManagement.Core.Models.Common
         { 
             get
             {
-                int r = 1;
                 if(CurrentPage <= NumberPagesToDisplayBeforeCurrent)
                 {
-                    r = 1;
+                    return 1;
                 }
                 else
                 {
-                    r = CurrentPage - NumberPagesToDisplayBeforeCurrent;
+                    return CurrentPage - NumberPagesToDisplayBeforeCurrent;
                 }
-                return r;
             }
         }
         /// <summary>

@@ -49,18 +49,18 @@ namespace AssetManagement.Core.Models.FeeEstimator
         public void Validate()
         {
             List<FeeTierEnum> mandatoryItems = Enum.GetValues(typeof(FeeTierEnum)).Cast<FeeTierEnum>().ToList();
-            foreach (FeeTierEnum tr in mandatoryItems)
+            foreach (FeeTierEnum tier in mandatoryItems)
             {
                 // SingleOrDefault throws if a tier appears twice, so duplicates also fail here.
-                FeeTierModel? x = FeesTiers.SingleOrDefault(t => t.FeeTier == tr);
-                if(x == null)
+                FeeTierModel? tierModel = FeesTiers.SingleOrDefault(t => t.FeeTier == tier);
+                if(tierModel == null)
                 {
-                    throw new Exception("Fee tier " + tr.ToString() + " is missing");
+                    throw new Exception("Fee tier " + tier.ToString() + " is missing");
                 }
                 // Tiers start at zero, so this catches a tier that was never given a rate.
-                if(x.FeePerByteSatoshi <= 0)
+                if(tierModel.FeePerByteSatoshi <= 0)
                 {
-                    throw new Exception("Fee tier " + tr.ToString() + " is not initialised");
+                    throw new Exception("Fee tier " + tier.ToString() + " is not initialised");
                 }
             }
             if(TimeStamp == default(DateTime))

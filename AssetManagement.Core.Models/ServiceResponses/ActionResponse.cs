@@ -22,8 +22,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
 
         public APIActionResponse<T> ToAPIResponse()
         {
-            var response = new APIActionResponse<T>(Entity, Succeeded, ValidationResult.FailedReasons, IsAuthorised );
-            return response;
+            return new APIActionResponse<T>(Entity, Succeeded, ValidationResult.FailedReasons, IsAuthorised);
         }
     }
 
@@ -39,8 +38,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
 
         public APIActionResponse ToAPIResponse()
         {
-            var response = new APIActionResponse(Succeeded, ValidationResult.FailedReasons);
-            return response;
+            return new APIActionResponse(Succeeded, ValidationResult.FailedReasons);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
         {
             // ValidationResult has no default, so it must be set before this is called or it
             // throws.
-            var response = new APIDeleteEntityResponse(ValidationResult.IsValid, ValidationResult.FailedReasons);
-            return response;
+            return new APIDeleteEntityResponse(ValidationResult.IsValid, ValidationResult.FailedReasons);
         }
     }
 }

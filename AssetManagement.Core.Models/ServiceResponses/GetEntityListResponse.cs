@@ -12,8 +12,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
 
         public APIGetEntityListResponse<T> ToAPIResponse()
         {
-            var response = new APIGetEntityListResponse<T>(IsAuthorised, EntityList);
-            return response;
+            return new APIGetEntityListResponse<T>(IsAuthorised, EntityList);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
 
         public APIGetEntityResponse<T> ToAPIResponse()
         {
-            var response = new APIGetEntityResponse<T>(Entity);
-            return response;
+            return new APIGetEntityResponse<T>(Entity);
         }
     }
 }

@@ -29,8 +29,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
     {
         public APICreateEntityResponse<T> ToAPIResponse()
         {
-            var response = new APICreateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
-            return response;
+            return new APICreateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
         }
     }
 
@@ -45,8 +44,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
 
         public APIReturnOrCreateEntityResponse<T> ToAPIResponse()
         {
-            var response = new APIReturnOrCreateEntityResponse<T>(IsCreated, Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
-            return response;
+            return new APIReturnOrCreateEntityResponse<T>(IsCreated, Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
         }
     }
 
@@ -56,8 +54,7 @@ namespace AssetManagement.Core.Models.ServiceResponses
     {
         public APIUpdateEntityResponse<T> ToAPIResponse()
         {
-            var response = new APIUpdateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
-            return response;
+            return new APIUpdateEntityResponse<T>(Entity, ValidationResult.IsValid, ValidationResult.FailedReasons);
         }
     }
 }

@@ -40,8 +40,7 @@ namespace AssetManagement.Core.Models.Transactions
         public CustomerWithdrawalTransactionRequestModel()
         {
             Recipients = new List<CustomerWithdrawalRecipientModal>();
-            CustomerWithdrawalRecipientModal recipient = new CustomerWithdrawalRecipientModal();
-            Recipients.Add(recipient);
+            Recipients.Add(new CustomerWithdrawalRecipientModal());
         }
 
         public void AddRecipient()
@@ -49,8 +48,7 @@ namespace AssetManagement.Core.Models.Transactions
             // Adds a row only while the count is below MaxRecipients.
             if (Recipients.Count >= MaxRecipients) return;
 
-            CustomerWithdrawalRecipientModal recipient = new CustomerWithdrawalRecipientModal();
-            Recipients.Add(recipient);
+            Recipients.Add(new CustomerWithdrawalRecipientModal());
         }
         public void RemoveRecipient()
         {

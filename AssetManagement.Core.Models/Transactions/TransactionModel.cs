@@ -136,8 +136,7 @@ namespace AssetManagement.Core.Models.Transactions
         {
             get
             {
-                var changeOutput = Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.Change);
-                return changeOutput;
+                return Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.Change);
             }
         }
 
@@ -158,12 +157,12 @@ namespace AssetManagement.Core.Models.Transactions
         {
             get
             {
-                var changeOutput = Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.MigrateToNewClientKey);
-                if (changeOutput == null)
+                var migrationOutput = Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.MigrateToNewClientKey);
+                if (migrationOutput == null)
                 {
                     return string.Empty;
                 }
-                return changeOutput.Address;
+                return migrationOutput.Address;
             }
         }
 
@@ -171,12 +170,12 @@ namespace AssetManagement.Core.Models.Transactions
         {
             get
             {
-                var changeOutput = Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.MigrateToNewAdvisor);
-                if (changeOutput == null)
+                var migrationOutput = Outputs.SingleOrDefault(x => x.Purpose == TransactionOutputPurpose.MigrateToNewAdvisor);
+                if (migrationOutput == null)
                 {
                     return string.Empty;
                 }
-                return changeOutput.Address;
+                return migrationOutput.Address;
             }
         }
 
@@ -202,8 +201,7 @@ namespace AssetManagement.Core.Models.Transactions
             get
             {
                 var totalInputs = Inputs.Sum(x => x.Amount);
-                var change = totalInputs - Total;
-                return change;
+                return totalInputs - Total;
             }
         }
 

@@ -87,8 +87,7 @@ namespace AssetManagement.Core.Models.Validation
 
         public APIServiceValidationResultResponse ToAPIResponse()
         {
-            APIServiceValidationResultResponse response = new APIServiceValidationResultResponse(IsValid, FailedReasons);
-            return response;
+            return new APIServiceValidationResultResponse(IsValid, FailedReasons);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace AssetManagement.Core.Models.Wallet
         /// Null when UsdRate is unknown; otherwise rounded to cents, e.g. Total 0.5 at rate
         /// 30000.123 gives 15000.06.
         /// </summary>
-        public decimal? TotalUsd { get => UsdRate == null ? (decimal?)null : Math.Round((decimal)UsdRate * this.Total, 2); }
+        public decimal? TotalUsd { get => UsdRate == null ? null : Math.Round((decimal)UsdRate * this.Total, 2); }
 
         public decimal PendingTransactionBalanceBitcoin { get; set; }
 

@@ -65,8 +65,7 @@ namespace AssetManagement.Core.Models.Wallet
 
             if (WalletKeys.Count >= TotalKeys)
             {
-                var message = $"Adding key would exceed total keys value {TotalKeys}";
-                throw new Exception(message);
+                throw new Exception($"Adding key would exceed total keys value {TotalKeys}");
             }
 
             if (WalletKeys.Any(x => x.SigningKey.Id == key.SigningKey.Id))
