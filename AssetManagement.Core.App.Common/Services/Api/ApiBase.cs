@@ -46,11 +46,10 @@ namespace AssetManagement.Core.App.Common.Services.Api
             string content = await response.Content.ReadAsStringAsync();
             if (response.IsSuccessStatusCode)
             {
-                T result = JsonSerializer.Deserialize<T>(content, new JsonSerializerOptions()
+                return JsonSerializer.Deserialize<T>(content, new JsonSerializerOptions()
                 {
                     PropertyNameCaseInsensitive = true
                 });
-                return result;
             }
             else
             {

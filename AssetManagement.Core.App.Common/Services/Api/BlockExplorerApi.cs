@@ -25,22 +25,20 @@ namespace AssetManagement.Core.App.Common.Services.Api
         {
             var response = await _httpClient.PostAsJsonAsync("api/explorer/addressexistsinmempool", address);
             var json = await response.Content.ReadAsStringAsync();
-            var result = JsonSerializer.Deserialize<bool>(json, new JsonSerializerOptions()
+            return JsonSerializer.Deserialize<bool>(json, new JsonSerializerOptions()
             {
                 PropertyNameCaseInsensitive = true
             });
-            return result;
         }
 
         public async Task<bool> AddressHasReceivedTransaction(string address)
         {
             var response = await _httpClient.PostAsJsonAsync("api/explorer/receivedtransaction", address);
             var json = await response.Content.ReadAsStringAsync();
-            var result = JsonSerializer.Deserialize<bool>(json, new JsonSerializerOptions()
+            return JsonSerializer.Deserialize<bool>(json, new JsonSerializerOptions()
             {
                 PropertyNameCaseInsensitive = true
             });
-            return result;
         }
 
         public async Task<List<UnspentTransactionOutputModel>> GetUtxoForAddress(string address)
@@ -49,22 +47,20 @@ namespace AssetManagement.Core.App.Common.Services.Api
             // exactly.
             var response = await _httpClient.PostAsJsonAsync("api/explorer/getuxto", address);
             var json = await response.Content.ReadAsStringAsync();
-            var result = JsonSerializer.Deserialize<List<UnspentTransactionOutputModel>>(json, new JsonSerializerOptions()
+            return JsonSerializer.Deserialize<List<UnspentTransactionOutputModel>>(json, new JsonSerializerOptions()
             {
                 PropertyNameCaseInsensitive = true
             });
-            return result;
         }
 
         public async Task<List<UnspentTransactionOutputModel>> GetUtxoForWallet(int walletId)
         {
             var response = await _httpClient.PostAsJsonAsync("api/explorer/wallet-utxo", walletId);
             var json = await response.Content.ReadAsStringAsync();
-            var result = JsonSerializer.Deserialize<List<UnspentTransactionOutputModel>>(json, new JsonSerializerOptions()
+            return JsonSerializer.Deserialize<List<UnspentTransactionOutputModel>>(json, new JsonSerializerOptions()
             {
                 PropertyNameCaseInsensitive = true
             });
-            return result;
         }
 
         /// <summary>
@@ -75,8 +71,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
         {
             var response = await _httpClient.PostAsJsonAsync("api/explorer/gettransactionhex", transactionId);
             response.EnsureSuccessStatusCode();
-            var result = await response.Content.ReadAsStringAsync();
-            return result;
+            return await response.Content.ReadAsStringAsync();
         }
     }
 }

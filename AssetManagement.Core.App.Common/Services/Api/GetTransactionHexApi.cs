@@ -21,8 +21,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
         public async Task<string> GetPartialTransactionOutputsHex(TransactionModel model)
         {
             var response = await _httpClient.PostAsJsonAsync("api/transaction/partial-tx-outputs-hex", model);
-            var hexResult = await response.Content.ReadAsStringAsync();
-            return hexResult;
+            return await response.Content.ReadAsStringAsync();
         }
     }
 }

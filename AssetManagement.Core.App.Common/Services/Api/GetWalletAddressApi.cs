@@ -53,9 +53,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
             string json = await response.Content.ReadAsStringAsync();
             // Matching is case-insensitive, so the server's property casing does not have to match
             // the C# names.
-            var apiResult = JsonSerializer.Deserialize<List<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-            return apiResult;
+            return JsonSerializer.Deserialize<List<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         }
 
         public async Task<List<WalletAddressModel>> GetByAccountId(int accountId)
@@ -64,9 +62,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
             // status check.
             var response = await _httpClient.GetAsync($"api/walletaddress/getclientaccountaddresses?accountId={accountId}");
             string json = await response.Content.ReadAsStringAsync();
-            var apiResult = JsonSerializer.Deserialize<List<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-            return apiResult;
+            return JsonSerializer.Deserialize<List<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         }
 
         public async Task<APIGetEntityResponse<WalletAddressModel>> GetById(int addressId)
@@ -75,9 +71,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
             // still deserialized here and not passed to the shared parser.
             var response = await _httpClient.GetAsync($"api/walletaddress/getbyid?addressId={addressId}");
             string json = await response.Content.ReadAsStringAsync();
-            var apiResult = JsonSerializer.Deserialize<APIGetEntityResponse<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-            return apiResult;
+            return JsonSerializer.Deserialize<APIGetEntityResponse<WalletAddressModel>>(json, options: new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         }
     }
 }

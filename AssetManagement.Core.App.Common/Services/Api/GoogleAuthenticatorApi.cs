@@ -63,8 +63,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
             // request body is JSON null.
             object? nullObject = null;
             var response = await _httpClient.PostAsJsonAsync("api/authenticate/change-two-factor-request/", nullObject);
-            var loginResult = await _apiBase.ParseResponseContent<ResetTwoFactorAuthenticatorModel>(response);
-            return loginResult;
+            return await _apiBase.ParseResponseContent<ResetTwoFactorAuthenticatorModel>(response);
         }
 
         public async Task<AssetManagement.Core.Models.TwoFactor.ChangeTwoFactorResponseModel> ChangeTwoFactor(AssetManagement.Core.Models.TwoFactor.ChangeTwoFactorModel model)
@@ -73,8 +72,7 @@ namespace AssetManagement.Core.App.Common.Services.Api
             // Like the request step above, this route has a trailing slash, and the response is
             // parsed without an envelope.
             var response = await _httpClient.PostAsJsonAsync("api/authenticate/change-two-factor/", model);
-            var loginResult = await _apiBase.ParseResponseContent<AssetManagement.Core.Models.TwoFactor.ChangeTwoFactorResponseModel>(response);
-            return loginResult;
+            return await _apiBase.ParseResponseContent<AssetManagement.Core.Models.TwoFactor.ChangeTwoFactorResponseModel>(response);
         }
     }
 }

@@ -34,8 +34,7 @@ public class MigrateWalletApi : IMigrateWalletApi
         // The advisor code is interpolated into the query string without escaping, so it must
         // already be URL-safe.
         var response = await _httpClient.PostAsync(_urlBase + $"/migrate-to-new-advisor-key-address?advisorCode={advisorCode}", null);
-        var result = await _apiBase.ParseResponseContent<APIActionResponse<WalletAddressModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIActionResponse<WalletAddressModel>>(response);
     }
 
     /// <summary>
@@ -44,8 +43,7 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APICreateEntityResponse<ClientMigrateWalletRequestModel>> ClientSelectNewAdvisor(MigrateWalletTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<MigrateWalletTransactionRequestModel>(_urlBase + "/start-migration-to-new-advisor", request);
-        var result = await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     /// <summary>
@@ -55,22 +53,19 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APIGetEntityResponse<WalletAddressModel>> GetNewClientKeyReceivingAddress(AssetManagement.Core.Models.SigningKeys.SigningKeyModel newKey)
     {
         var response = await _httpClient.PostAsJsonAsync<AssetManagement.Core.Models.SigningKeys.SigningKeyModel>(_urlBase + $"/migrate-to-new-client-key-address", newKey);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<WalletAddressModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<WalletAddressModel>>(response);
     }
 
     public async Task<APICreateEntityResponse<ClientMigrateWalletRequestModel>> StartMigrationSetClientNewKey(MigrateWalletTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<MigrateWalletTransactionRequestModel>(_urlBase + "/start-migration-set-key", request);
-        var result = await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     public async Task<APICreateEntityResponse<ClientMigrateWalletRequestModel>> ClientCreateNewKey(MigrateWalletTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<MigrateWalletTransactionRequestModel>(_urlBase + $"/start-migration", request);
-        var result = await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APICreateEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     /// <summary>
@@ -80,8 +75,7 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APIGetEntityResponse<ClientMigrateWalletRequestModel>> ConfirmKeysCreateWallet()
     {
         var response = await _httpClient.PostAsync(_urlBase + "/confirm-create-new-wallet", null);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     /// <summary>
@@ -91,8 +85,7 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APIGetEntityResponse<ClientMigrateWalletRequestModel>> Remove()
     {
         var response = await _httpClient.PostAsync(_urlBase + "/remove", null);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     /// <summary>
@@ -102,15 +95,13 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APIGetEntityResponse<ClientMigrateWalletRequestModel>> ConfirmTransferTwoFactor(string twoFactor)
     {
         var response = await _httpClient.PostAsJsonAsync<string>(_urlBase + "/confirm-create-transaction", twoFactor);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<ClientMigrateWalletRequestModel>>(response);
     }
 
     public async Task<APIActionResponse> ConfirmAdvisorLostKey(AdvisorLostKeyRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<AdvisorLostKeyRequestModel>(_urlBase + "/confirm-advisor-lost-key", request);
-        var result = await _apiBase.ParseResponseContent<APIActionResponse>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIActionResponse>(response);
     }
 
     /// <summary>
@@ -119,8 +110,7 @@ public class MigrateWalletApi : IMigrateWalletApi
     public async Task<APIDeleteEntityResponse> Cancel()
     {
         var response = await _httpClient.PostAsync(_urlBase + "/cancel", null);
-        var result = await _apiBase.ParseResponseContent<APIDeleteEntityResponse>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIDeleteEntityResponse>(response);
     }
 
 }

@@ -28,8 +28,7 @@ public class SendBackupWalletDetailsEmailApi : ISendBackupWalletDetailsEmailApi
     {
         var response = await _httpClient.PostAsJsonAsync<WalletModel>("api/wallet/send-backup-wallet-details-advisor", wallet);
 
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse>(response);
     }
 
     /// <summary>
@@ -39,8 +38,7 @@ public class SendBackupWalletDetailsEmailApi : ISendBackupWalletDetailsEmailApi
     {
         var response = await _httpClient.PostAsJsonAsync<WalletModel>("api/wallet/send-backup-wallet-details-client", wallet);
 
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse>(response);
     }
 
     /// <summary>
@@ -50,8 +48,7 @@ public class SendBackupWalletDetailsEmailApi : ISendBackupWalletDetailsEmailApi
     {
         var response = await _httpClient.PostAsJsonAsync<WalletModel>("api/wallet/send-electrum-details-client", wallet);
 
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse>(response);
     }
 
 }

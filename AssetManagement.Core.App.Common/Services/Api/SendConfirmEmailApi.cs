@@ -25,9 +25,7 @@ public class SendConfirmEmailApi : ISendConfirmEmailApi
         // Deserialize throw, and a JSON null yields a null result.
         var json = await response.Content.ReadAsStringAsync(); 
         // Case-insensitive matching lets camelCase server JSON bind to the PascalCase properties.
-        var inviteResult = System.Text.Json.JsonSerializer.Deserialize<APIActionResponse>(json, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-        return inviteResult;
+        return System.Text.Json.JsonSerializer.Deserialize<APIActionResponse>(json, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
     }
 
     public async Task<APIActionResponse> SendClient()
@@ -36,9 +34,7 @@ public class SendConfirmEmailApi : ISendConfirmEmailApi
 
         var json = await response.Content.ReadAsStringAsync(); 
         // Parsed exactly like SendAdvisor; change both together.
-        var inviteResult = System.Text.Json.JsonSerializer.Deserialize<APIActionResponse>(json, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-        return inviteResult;
+        return System.Text.Json.JsonSerializer.Deserialize<APIActionResponse>(json, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
     }
 
 }

@@ -27,15 +27,13 @@ public class TransactionApi : ITransactionApi
     public async Task<APIActionResponse<TransactionCosignaturesModel>> ClientCoSign(TransactionCosignaturesModel model)
     {
         var response = await _httpClient.PostAsJsonAsync<TransactionCosignaturesModel>("api/transaction/client-cosign", model);
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse<TransactionCosignaturesModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse<TransactionCosignaturesModel>>(response);
     }
 
     public async Task<APICreateEntityResponse<TransactionModel>> Create(TransactionModel model)
     {
         var response = await _httpClient.PostAsJsonAsync<TransactionModel>("api/transaction/create", model);
-        var apiResult = await _apiBase.ParseResponseContent<APICreateEntityResponse<TransactionModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APICreateEntityResponse<TransactionModel>>(response);
     }
 
     /// <summary>
@@ -49,24 +47,21 @@ public class TransactionApi : ITransactionApi
         request.Pagination = pagination;
 
         var response = await _httpClient.PostAsJsonAsync<FilterEntityRequestModel<TransactionFilterModel>>("api/transaction/client-filter-transactions", request);
-        var apiResult = await _apiBase.ParseResponseContent<APIGetEntityResponse<List<TransactionModel>>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<List<TransactionModel>>>(response);
     }
 
     public async Task<APIGetEntityResponse<TransactionModel>> GetById(int id)
     {
         // The id is appended to the query string; as an int it never needs escaping.
         var response = await _httpClient.GetAsync("api/transaction/getbyid/?id=" + id);
-        var apiResult = await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
     }
 
     public async Task<APIUpdateEntityResponse<TransactionModel>> Cancel(int id)
     {
         // The id is sent as a bare JSON number body, not in the route or query.
         var response = await _httpClient.PostAsJsonAsync<int>("api/transaction/cancel", id);
-        var apiResult = await _apiBase.ParseResponseContent<APIUpdateEntityResponse<TransactionModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIUpdateEntityResponse<TransactionModel>>(response);
     }
 
     /// <summary>
@@ -75,7 +70,6 @@ public class TransactionApi : ITransactionApi
     public async Task<APIGetEntityListResponse<TransactionListItemModel>> GetClientTransactions()
     {
         var response = await _httpClient.GetAsync("api/transaction/client-get-transactions");
-        var apiResult = await _apiBase.ParseResponseContent<APIGetEntityListResponse<TransactionListItemModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIGetEntityListResponse<TransactionListItemModel>>(response);
     }
 }

@@ -31,8 +31,7 @@ public class TransactionBuilderApi : ITransactionBuilderApi
     public async Task<APIActionResponse<TransactionModel>> CustomerWithdrawal(CustomerWithdrawalTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<CustomerWithdrawalTransactionRequestModel>(_urlBase + "/client-withdrawal", request);
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse<TransactionModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse<TransactionModel>>(response);
     }
 
     /// <summary>
@@ -41,8 +40,7 @@ public class TransactionBuilderApi : ITransactionBuilderApi
     public async Task<APIActionResponse<TransactionModel>> CustodyFeeTransaction(CustodyFeeTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<CustodyFeeTransactionRequestModel>(_urlBase + "/custody-fee-withdrawal", request);
-        var apiResult = await _apiBase.ParseResponseContent<APIActionResponse<TransactionModel>>(response);
-        return apiResult;
+        return await _apiBase.ParseResponseContent<APIActionResponse<TransactionModel>>(response);
     }
 
     /// <summary>
@@ -51,8 +49,7 @@ public class TransactionBuilderApi : ITransactionBuilderApi
     public async Task<APIGetEntityResponse<TransactionModel>> MigrateToNewAdvisorTransaction(MigrateToNewAdvisorTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<MigrateToNewAdvisorTransactionRequestModel>(_urlBase + "/migrate-wallet-new-advisor", request);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
     }
 
     /// <summary>
@@ -61,8 +58,7 @@ public class TransactionBuilderApi : ITransactionBuilderApi
     public async Task<APIGetEntityResponse<TransactionModel>> MigrateToNewClientKeyTransaction(MigrateWalletTransactionRequestModel request)
     {
         var response = await _httpClient.PostAsJsonAsync<MigrateWalletTransactionRequestModel>(_urlBase + "/migrate-wallet-new-client-key", request);
-        var result = await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
-        return result;
+        return await _apiBase.ParseResponseContent<APIGetEntityResponse<TransactionModel>>(response);
     }
 
 }

@@ -28,18 +28,15 @@ namespace AssetManagement.Core.App.Common.Services.Authentication
         public async Task<RegisterResultModel> RegisterAdvisor(RegisterModel registerModel)
         {
             var response = await _httpClient.PostAsJsonAsync<RegisterModel>("api/authenticate/registeradvisor", registerModel);
-            var registerResult = JsonSerializer.Deserialize<RegisterResultModel>(await response.Content.ReadAsStringAsync(),
+            return JsonSerializer.Deserialize<RegisterResultModel>(await response.Content.ReadAsStringAsync(),
                new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-
-            return registerResult;
         }
 
         public async Task<RegisterResultModel> RegisterClient(RegisterModel registerModel)
         {
             var response = await _httpClient.PostAsJsonAsync<RegisterModel>("api/authenticate/registerclient", registerModel);
-            var registerResult = JsonSerializer.Deserialize<RegisterResultModel>(await response.Content.ReadAsStringAsync(),
+            return JsonSerializer.Deserialize<RegisterResultModel>(await response.Content.ReadAsStringAsync(),
                new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            return registerResult;
         }
     }
 }

@@ -55,8 +55,7 @@ namespace AssetManagement.Core.App.Common.Services.Users
             var responseContent = await response.Content.ReadAsStringAsync();
             // Case-insensitive matching lets camelCase JSON map onto PascalCase properties; an
             // empty body, as after a transport failure, makes the deserializer throw.
-            var results = System.Text.Json.JsonSerializer.Deserialize<PagedResults<UserModel>>(responseContent,  new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            return results;
+            return System.Text.Json.JsonSerializer.Deserialize<PagedResults<UserModel>>(responseContent,  new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         }
         /// <summary>
         /// Gets the client count of the current advisor
@@ -112,10 +111,8 @@ namespace AssetManagement.Core.App.Common.Services.Users
         public async Task<CreateEntityResponse<UserModel?, UserAdvisorAddClientValidationErrors>?> AdvisorClientCreateAsync(UserModel model)
         {
             var response = await _httpClient.PostAsJsonAsync("api/users/addclient", model);
-            // Despite the local name, this holds the create result.
-            var deleteResponse = JsonSerializer.Deserialize<CreateEntityResponse<UserModel?, UserAdvisorAddClientValidationErrors>?>
+            return JsonSerializer.Deserialize<CreateEntityResponse<UserModel?, UserAdvisorAddClientValidationErrors>?>
               (await response.Content.ReadAsStringAsync(), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            return deleteResponse;
         }
 
       
@@ -128,10 +125,8 @@ namespace AssetManagement.Core.App.Common.Services.Users
         {
             // The id is appended directly into the query string; a non-success status throws from
             // the underlying client rather than returning null.
-            UserModel? model = await _httpClient.GetAsJsonAsync<UserModel?>(
+            return await _httpClient.GetAsJsonAsync<UserModel?>(
                 "api/users/getbyid/?id=" + id);
-          
-            return model;
         }
     }
 }

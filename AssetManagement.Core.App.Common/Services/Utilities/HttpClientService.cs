@@ -133,8 +133,7 @@ namespace AssetManagement.Core.App.Common.Services.Utilities
         public async Task<string> GetStringAsync(string uri)
         {
             await TrySetAuthToken();
-            string response = await _client.GetStringAsync(uri);
-            return response;
+            return await _client.GetStringAsync(uri);
         }
 
     }
