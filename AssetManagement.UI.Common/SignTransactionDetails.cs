@@ -235,7 +235,7 @@ namespace AssetManagement.UI.Common
                 // display.
                 jsonConverter = JsonConverterFactory.ReturnTransactionConverterForKeySource(SigningKey.SigningKeySource);
                 jsonInputs = jsonConverter.ParseTransactionInputs(Wallet, Transaction, signingKeyEntity: SigningKey.SigningEntity);
-                jsonOutputs = jsonConverter.ParseTransactionOutputs2(Transaction, Wallet, signingKeyEntity: SigningKey.SigningEntity);
+                jsonOutputs = jsonConverter.ParseTransactionOutputs(Transaction, Wallet, signingKeyEntity: SigningKey.SigningEntity);
                 viewJsonInputs = JsonSerializer.Serialize(jsonInputs, jsonSerializeOptions);
                 viewJsonOutputs = JsonSerializer.Serialize(jsonOutputs, jsonSerializeOptions);
 

@@ -27,11 +27,9 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets
             switch (keySource)
             {
                 case SigningKeySourceType.Trezor:
-                    FormatDerivationPathForKeyExtractionTrezor p1 = new FormatDerivationPathForKeyExtractionTrezor();
-                    return p1;
+                    return new FormatDerivationPathForKeyExtractionTrezor();
                 case SigningKeySourceType.Ledger:
-                    FormatDerivationPathForKeyExtraction p = new FormatDerivationPathForKeyExtraction();
-                    return p;
+                    return new FormatDerivationPathForKeyExtraction();
                 default:
                     // Any source other than Trezor or Ledger throws, so new key sources need a
                     // case here.
@@ -47,8 +45,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets
             switch (keySource)
             {
                 case SigningKeySourceType.Trezor:
-                    ConvertTransactionToJsonForSigningTrezor p1 = new ConvertTransactionToJsonForSigningTrezor( _sortKeys);
-                    return p1;
+                    return new ConvertTransactionToJsonForSigningTrezor(_sortKeys);
             }
 
             throw new NotImplementedException();

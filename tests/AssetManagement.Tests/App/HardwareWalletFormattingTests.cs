@@ -45,7 +45,7 @@ public class HardwareWalletFormattingTests
         var converter = _factory.ReturnTransactionConverterForKeySource(SigningKeySourceType.Trezor);
 
         var inputs = converter.ParseTransactionInputs(wallet, transaction, signingKeyEntity: SigningEntityType.Client).Cast<TrezorTxInput>().ToList();
-        var outputs = converter.ParseTransactionOutputs2(transaction, wallet, signingKeyEntity: SigningEntityType.Client);
+        var outputs = converter.ParseTransactionOutputs(transaction, wallet, signingKeyEntity: SigningEntityType.Client);
 
         // OrderedInputs puts the smaller amount first.
         Assert.Equal(new[] { "aa", "bb" }, inputs.Select(i => i.prev_hash));

@@ -41,9 +41,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Ledger
             {
                 throw new Exception("Invalid BIP for signing key: " + signingKey.Id);
             }
-            string path = $"{signingKey.Bip}'/{signingKey.FirstDerivation}'/{signingKey.SecondDerivation}'/{signingKey.ThirdDerivation}'";
-
-            return path;
+            return $"{signingKey.Bip}'/{signingKey.FirstDerivation}'/{signingKey.SecondDerivation}'/{signingKey.ThirdDerivation}'";
         }
 
         public string FormatMessageSigningKeyExtractionDerivationPath(SigningKeyModel signingKey)
@@ -56,8 +54,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Ledger
             {
                 throw new Exception("Invalid BIP for signing key: " + signingKey.Id);
             }
-            string path = $"{signingKey.MessageSigningBip}'/{signingKey.MessageSigningFirstDerivation}'/{signingKey.MessageSigningSecondDerivation}'";
-            return path;
+            return $"{signingKey.MessageSigningBip}'/{signingKey.MessageSigningFirstDerivation}'/{signingKey.MessageSigningSecondDerivation}'";
         }
     }
 }

@@ -32,7 +32,6 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
             foreach (var input in transaction.OrderedInputs)
             {
                 TrezorTxInput trezorInput = new TrezorTxInput();
-                trezorInput.address_n = new List<object>();
                 
                 List<object> addressIndex = TrezorUtilities.ReturnHardenedKeyPath(parentWalletKey);
                 // The path is the key's hardened account path followed by the two unhardened
@@ -82,7 +81,6 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
             foreach (var input in transaction.OrderedInputs)
             {
                 TrezorTxInput trezorInput = new TrezorTxInput();
-                trezorInput.address_n = new List<object>();
                 // First throws when the wallet has no key for this signing entity, so every wallet
                 // must hold one for the signer.
                 WalletKeyModel walletKey = wallet.WalletKeys.First(x => x.SigningKey.SigningEntity == signingEntity);
@@ -102,8 +100,6 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
 
                 //Add the multisig portion of the input
                 var trezorPubkeys = new List<TrezorPubkey>();
-                // This ordering is computed but not used below.
-                var orderedSigningKeys = wallet.WalletKeys.OrderBy(x => x.SigningKey.PublicKeyCompressed).ToList();
 
                 //Need to loop through the walletKeys of our users wallet and get the corresponding signing keys via the wallet keys
                 foreach (var addressKey in addressKeys)
@@ -114,8 +110,8 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
                     TrezorPubkey acctPubkey = new TrezorPubkey();
                     acctPubkey.node = walletSigningKey.ExtendedPublicKey;
                     acctPubkey.address_n = new List<object>();
-                    ((List<object>)acctPubkey.address_n).Add(input.Address.ChildKeyFirstDerivation);
-                    ((List<object>)acctPubkey.address_n).Add(input.Address.ChildKeySecondDerivation);
+                    acctPubkey.address_n.Add(input.Address.ChildKeyFirstDerivation);
+                    acctPubkey.address_n.Add(input.Address.ChildKeySecondDerivation);
                     trezorPubkeys.Add(acctPubkey);
 
                 }
@@ -153,7 +149,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
         /// Change outputs are described by derivation path and multisig data so the device can
         /// recognise them as its own; other outputs go by address.
         /// </summary>
-        public List<object> ParseTransactionOutputs2(TransactionModel transaction, WalletModel wallet, SigningEntityType signingEntity)
+        public List<object> ParseTransactionOutputs(TransactionModel transaction, WalletModel wallet, SigningEntityType signingEntity)
         {
             List<object> trezorOutputs = new List<object>();
             foreach (var output in transaction.OrderedOutputs)
@@ -172,8 +168,6 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
                     trezorChangeOutput.script_type = output.Type.ToString();
                     trezorChangeOutput.amount = BitcoinUnitConversions.BitcoinToSatoshis(output.Amount).ToString();
                     var addressKeys = _sortKeys.ReturnSortedAddressKeys(output.ChangeAddress.SigningKeys.ToList());
-                    // This second sorted list is not used below.
-                    var orderedSigningKeys = _sortKeys.ReturnSortedAddressKeys(output.ChangeAddress.SigningKeys.ToList());
 
 
 
@@ -188,8 +182,8 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
                         TrezorPubkey acctPubkey = new TrezorPubkey();
                         acctPubkey.node = walletSigningKey.ExtendedPublicKey;
                         acctPubkey.address_n = new List<object>();
-                        ((List<object>)acctPubkey.address_n).Add(output.ChangeAddress.ChildKeyFirstDerivation);
-                        ((List<object>)acctPubkey.address_n).Add(output.ChangeAddress.ChildKeySecondDerivation);
+                        acctPubkey.address_n.Add(output.ChangeAddress.ChildKeyFirstDerivation);
+                        acctPubkey.address_n.Add(output.ChangeAddress.ChildKeySecondDerivation);
                         trezorPubkeys.Add(acctPubkey);
 
                     }

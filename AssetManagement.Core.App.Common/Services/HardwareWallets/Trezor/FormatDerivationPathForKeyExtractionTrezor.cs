@@ -25,9 +25,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
             }
 
             //default derivation path -- or at least most common in multi-sig -- m/45'/1'/0'/0' -- see https://wiki.trezor.io/Hardened_and_non-hardened_derivation
-            string derivationPath = $"m/{signingKey.Bip}'/{signingKey.FirstDerivation}'/{signingKey.SecondDerivation}'/{signingKey.ThirdDerivation}'";
-
-            return derivationPath;
+            return $"m/{signingKey.Bip}'/{signingKey.FirstDerivation}'/{signingKey.SecondDerivation}'/{signingKey.ThirdDerivation}'";
         }
 
         public string FormatMessageSigningKeyExtractionDerivationPath(SigningKeyModel signingKey)
@@ -44,9 +42,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
             }
 
             //default derivation path -- or at least most common in multi-sig -- m/45'/1'/0'/0' -- see https://wiki.trezor.io/Hardened_and_non-hardened_derivation
-            string derivationPath = $"m/{signingKey.MessageSigningBip}'/{signingKey.MessageSigningFirstDerivation}'/{signingKey.MessageSigningSecondDerivation}'";
-
-            return derivationPath;
+            return $"m/{signingKey.MessageSigningBip}'/{signingKey.MessageSigningFirstDerivation}'/{signingKey.MessageSigningSecondDerivation}'";
         }
     
         /// <summary>

@@ -11,8 +11,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
         /// </summary>
         public static long ReturnHardenedPathInteger(int originalPathInteger)
         {
-            long hardenedInteger = 2147483648 + originalPathInteger;
-            return hardenedInteger;
+            return TrezorConstants.HardenedPathInitialValue + originalPathInteger;
         }
 
         public static object ReturnHardenedPathObject(int originalPathInteger)
@@ -20,8 +19,7 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
             // Returns a JavaScript expression as text, not a number. For 44 it is "(44 |
             // 0x80000000) >>> 0"; the trailing ">>> 0" keeps the result unsigned when the
             // expression is evaluated.
-            object hardenedInteger = "(" + originalPathInteger.ToString() + " | 0x80000000) >>> 0";
-            return hardenedInteger;
+            return "(" + originalPathInteger.ToString() + " | 0x80000000) >>> 0";
         }
 
         /// <summary>
@@ -31,26 +29,19 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
         public static List<object> ReturnHardenedKeyPath(SigningKeyModel key)
         {
             List<object> path = new List<object>();
-            var bips = ReturnHardenedPathInteger(key.Bip);
-            path.Add(bips);
-            var first = ReturnHardenedPathInteger(key.FirstDerivation);
-            path.Add(first);
-            var second = ReturnHardenedPathInteger(key.SecondDerivation);
-            path.Add(second);
-            var third = ReturnHardenedPathInteger(key.ThirdDerivation);
-            path.Add(third);
+            path.Add(ReturnHardenedPathInteger(key.Bip));
+            path.Add(ReturnHardenedPathInteger(key.FirstDerivation));
+            path.Add(ReturnHardenedPathInteger(key.SecondDerivation));
+            path.Add(ReturnHardenedPathInteger(key.ThirdDerivation));
             return path;
         }
 
         public static List<object> ReturnMessageSigningHardenedKeyPath(SigningKeyModel key)
         {
             List<object> path = new List<object>();
-            var bips = ReturnHardenedPathInteger(key.MessageSigningBip);
-            path.Add(bips);
-            var first = ReturnHardenedPathInteger(key.MessageSigningFirstDerivation);
-            path.Add(first);
-            var second = ReturnHardenedPathInteger(key.MessageSigningSecondDerivation);
-            path.Add(second);
+            path.Add(ReturnHardenedPathInteger(key.MessageSigningBip));
+            path.Add(ReturnHardenedPathInteger(key.MessageSigningFirstDerivation));
+            path.Add(ReturnHardenedPathInteger(key.MessageSigningSecondDerivation));
             return path;
         }
 
@@ -61,16 +52,12 @@ namespace AssetManagement.Core.App.Common.Services.HardwareWallets.Trezor
         public static List<object> ReturnHardenedKeyPath(int Bip, int firstDerivation, int secondDerivation, int? thirdDerivation)
         {
             List<object> path = new List<object>();
-            var bips = ReturnHardenedPathInteger(Bip);
-            path.Add(bips);
-            var first = ReturnHardenedPathInteger(firstDerivation);
-            path.Add(first);
-            var second = ReturnHardenedPathInteger(secondDerivation);
-            path.Add(second);
+            path.Add(ReturnHardenedPathInteger(Bip));
+            path.Add(ReturnHardenedPathInteger(firstDerivation));
+            path.Add(ReturnHardenedPathInteger(secondDerivation));
             if (thirdDerivation != null)
             {
-                var third = ReturnHardenedPathInteger(thirdDerivation.Value);
-                path.Add(third);
+                path.Add(ReturnHardenedPathInteger(thirdDerivation.Value));
             }
             return path;
         }

@@ -10,5 +10,5 @@ namespace AssetManagement.Core.Common.Interfaces.HardwareWallets;
 public interface IConvertTransactionToJsonForSigning
 {
     List<object> ParseTransactionInputs(WalletModel wallet, TransactionModel transaction, SigningEntityType signingKeyEntity);
-    List<object> ParseTransactionOutputs2(TransactionModel transaction, WalletModel wallet, SigningEntityType signingKeyEntity);
+    List<object> ParseTransactionOutputs(TransactionModel transaction, WalletModel wallet, SigningEntityType signingKeyEntity);
 }
